@@ -1,0 +1,55 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+///  리워드 비디오를 매니저
+/// </summary>
+public class BecomeVideoAds : MonoBehaviour {
+
+	#region 변수
+	private static BecomeVideoAds _instance;
+
+	public static BecomeVideoAds Instance {
+		get{
+			if (_instance == null) {
+				_instance = (BecomeVideoAds)FindObjectOfType(typeof(BecomeVideoAds));
+			}
+
+			return _instance;
+		}
+	}
+
+	//광고가 끝나고 보상을 지급해줄 delegate
+	public static event Action BecomeVideoAdsFinished ;
+	#endregion
+
+	// Use this for initialization
+	void Start () {
+
+	}
+
+	/// <summary>
+	/// 리워드 비디오광고를 보여줌
+	/// </summary>
+	public void ShowVideo(){
+		if (ShowUnityAd()) {
+		} else if (ShowVungle()) {
+		}
+
+	}
+
+	/// <summary>
+	/// 유니티 광고를 보여줌
+	/// </summary>
+	public bool ShowUnityAd(){
+        return false;
+    }
+	/// <summary>
+	/// 벙글 광고를 보여줌
+	/// </summary>
+	public bool ShowVungle(){
+        return false;
+    }
+
+
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Caches the rest position once, then shakes it with random per-frame offsets for two seconds.
+/// </summary>
+public class CameraShake : MonoBehaviour
+{
+    Vector3 myLocalPosition = Vector3.zero;
+
+    void Start()
+    {
+        // Read in Start, so moving the object later leaves the shake snapping back to the old
+        // spot.
+        myLocalPosition = transform.localPosition;
+    }
+
+	public void PlayCameraShake()
+	{
+        transform.localPosition = myLocalPosition;
+        // Resets before stopping so overlapping calls never carry over drift from an unfinished
+        // shake.
+        StopAllCoroutines();
+
+        StartCoroutine(CameraShakeProcess(2f, 1f));
+	}
+
+    IEnumerator CameraShakeProcess(float shakeTime, float shakeSense)
+    {
+        float deltaTime = 0f;
+        while (deltaTime < shakeTime)
+        {
+            deltaTime += Time.deltaTime;
+
+            Vector3 pos = Vector3.zero;
+            pos.x = Random.Range(-shakeSense, shakeSense);
+            pos.y = Random.Range(-shakeSense, shakeSense);
+            pos.z = Random.Range(-shakeSense, shakeSense);
+            // Offsets add up frame after frame, so the position wanders instead of jittering
+            // around the rest point.
+            transform.localPosition += pos;
+
+            yield return new WaitForEndOfFrame();
+        }
+
+        // Restores the rest position once the loop ends.
+        transform.localPosition = myLocalPosition;
+    }
+}

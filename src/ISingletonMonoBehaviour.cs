@@ -1,0 +1,7 @@
+/// <summary>
+/// Tells whether this object is the singleton instance.
+/// </summary>
+interface ISingletonMonoBehaviour
+{
+    bool isSingletonObject { get; }
+}
