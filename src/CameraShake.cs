@@ -36,9 +36,7 @@ public class CameraShake : MonoBehaviour
             pos.x = Random.Range(-shakeSense, shakeSense);
             pos.y = Random.Range(-shakeSense, shakeSense);
             pos.z = Random.Range(-shakeSense, shakeSense);
-            // Offsets add up frame after frame, so the position wanders instead of jittering
-            // around the rest point.
-            transform.localPosition += pos;
+            transform.localPosition = myLocalPosition + pos;
 
             yield return new WaitForEndOfFrame();
         }

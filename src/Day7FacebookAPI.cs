@@ -175,7 +175,7 @@ public class Day7FacebookAPI : MonoBehaviour
 			string unescape = System.Text.RegularExpressions.Regex.Unescape(www.text);
 
 			//JSON 결과를 파싱
-			MelviRia.JSONObject json = new MelviRia.JSONObject(unescape, -2, false, false);
+			BecomeSDK.JSONObject json = new BecomeSDK.JSONObject(unescape, -2, false, false);
 			
 			//JSON 결과를 파싱조차 실패했을 경우
 			if(json == null)
@@ -289,7 +289,7 @@ public class Day7FacebookAPI : MonoBehaviour
 			string unescape = System.Text.RegularExpressions.Regex.Unescape(www.text);
 			
 			//JSON 결과를 파싱
-			MelviRia.JSONObject json = new MelviRia.JSONObject(unescape, -2, false, false);
+			BecomeSDK.JSONObject json = new BecomeSDK.JSONObject(unescape, -2, false, false);
 
 			if(json == null)
 			{

@@ -59,7 +59,7 @@ public class PDataBase
 	/// Clears the Asset-Event. 
 	/// </summary>
 	/// <param name="rewardIdx">Reward index.</param>
-	public static void ClearAssetEvent (int idx, int rewardIdx)
+	public static void ClearAssetEvent (int idx, int rewardIdx = 0)
 	{
 		// A repeated claim for the same event is ignored, so the reward is paid once. The reward
 		// index picks its amount from Constants.EventReward.

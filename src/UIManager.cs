@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using FenbeNia;
-using SA.Android.Plugin;
 using SA.Common.Pattern;
 using com.adjust.sdk;
 
@@ -106,7 +105,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		}
 		else if (gui.name == "free2") {
 			print("free2 연결");
-			Day7VideoManager.Instance.ShowVideoAd();
+			BecomeVideoAds.Instance.ShowVideo();
 		}
 
 		else if (gui.name.Contains("evt")) {

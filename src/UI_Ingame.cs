@@ -465,7 +465,7 @@ public class UI_Ingame : MonoBehaviour
         {
             // Exact match only. The popup buttons "upgrade0" to "upgrade4" fall through to
             // OnClick_UpgradePu.
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
                 return;
 
             InitPanel(Panel.upgradePu);
@@ -473,7 +473,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name == "room")
         {
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
                 return;
 
             InitPanel(Panel.room);
@@ -481,7 +481,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name == "history")
         {
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
                 return;
 
             // History opens on the player's own beauty line; the gallery passes its selected index
@@ -491,7 +491,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name == "pdAsset")
         {
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
                 return;
 
             InitPanel(Panel.assetChgPu);
@@ -1037,7 +1037,7 @@ public class UI_Ingame : MonoBehaviour
             AssetInfo ai = new AssetInfo(0, Constants.ApplePrice);
             // Checked with false first; the same price is passed with true only after Success.
             Constants.ErrorCode ec = AssetInfo.CheckAsset(ai, false, OpenAssetChgPu);
-            if (ec == Constants.ErrorCode.Success)
+            if (ec == Constants.ErrorCode.S_OK)
             {
                 AssetInfo.CheckAsset(ai, true);
                 // The timer goes to PlayerPrefs at once instead of waiting for the 10-second save
@@ -1117,10 +1117,10 @@ public class UI_Ingame : MonoBehaviour
 
         applePu_GoInfo.SetActive(true);
 
-        // Range over ints excludes 100, giving 0 to 99. Success when rand ≤ p covers p + 1 values,
-        // so p = 30 wins on 31 of 100.
+        // Range over ints excludes 100, giving 0 to 99. Success when rand < p covers p values,
+        // so p = 30 wins on 30 of 100.
         int rand = UnityEngine.Random.Range(0, 100);
-        if (rand <= Int32.Parse(Constants.appleTable[PData.AppleLv][0]))
+        if (rand < Int32.Parse(Constants.appleTable[PData.AppleLv][0]))
         {
             // 성공
             FenbeNia.UIManagerBase<UIManager>.SetActive(applePu_GoTypeChar, 1);
@@ -2556,7 +2556,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name == "apple") // 명시적으로 처리해줍시다.
         {
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
                 return;
 
             // No apple once the current tab's exp is at max.
@@ -2575,7 +2575,7 @@ public class UI_Ingame : MonoBehaviour
                 return;
             }
 
-            if (FindObjectOfType<UI_Char>().state != UI_Char.State.Idle)
+            if (FindObjectOfType<UI_Char>().state == UI_Char.State.Move)
             {
                 SetEnableTabBtnGrid(false);
                 return;
@@ -2660,7 +2660,7 @@ public class UI_Ingame : MonoBehaviour
             FenbeNia.UIManagerBase<UIManager>.SetMusic(false);
             
             // 피버타임 적용 끝난 후 
-            Day7VideoManager.Instance.ShowVideoAd(); 
+            BecomeVideoAds.Instance.ShowVideo(); 
         }
         else if (gui.name == "feverCancel")
         {
@@ -3451,7 +3451,7 @@ public class UI_Ingame : MonoBehaviour
     void CheckAsset (int idx, AssetInfo ai, string s, Del del)
     {
         Constants.ErrorCode ec = AssetInfo.CheckAsset(ai, false, OpenAssetChgPu);
-        if (ec == Constants.ErrorCode.Success)
+        if (ec == Constants.ErrorCode.S_OK)
         {
             // The confirm popup opens only after the funds check passes, and idx is handed on to
             // the delegate.
@@ -3487,9 +3487,9 @@ public class UI_Ingame : MonoBehaviour
 
         BecomeOfferwallAds.Instance.SendRetention("item upgrade : " + Constants.GetItemTypeName(idx) + (PData.itemData[idx].Lv+1).ToString());
 
-        // body + idx relies on the AdjustCodeTableType members for the five upgrades following
-        // body in order.
-        AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.body + idx, PData.itemData[idx].Lv));
+        // hair + idx relies on the AdjustCodeTableType members for the five upgrades following
+        // hair in order.
+        AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.hair + idx, PData.itemData[idx].Lv));
         Adjust.trackEvent(adjustEvent);
 
         // Counted after analytics, because the setter may request an ad.
@@ -3509,14 +3509,14 @@ public class UI_Ingame : MonoBehaviour
         {
             BecomeOfferwallAds.Instance.SendRetention("item upgrade : " + Constants.GetItemTypeName(idx) + (PData.ItemRegenLv + 1).ToString());
 
-            AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.body + idx, PData.ItemRegenLv));
+            AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.hair + idx, PData.ItemRegenLv));
             Adjust.trackEvent(adjustEvent);
         }
         else if (idx == 4)
         {
             BecomeOfferwallAds.Instance.SendRetention("item upgrade : " + Constants.GetItemTypeName(idx) + (PData.AppleLv + 1).ToString());
 
-            AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.body + idx, PData.AppleLv));
+            AdjustEvent adjustEvent = new AdjustEvent(XMLTable.AdjustCodeTable.GetValue(Constants.AdjustCodeTableType.hair + idx, PData.AppleLv));
             Adjust.trackEvent(adjustEvent);
         }
 

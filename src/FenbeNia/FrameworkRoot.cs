@@ -14,6 +14,7 @@ namespace FenbeNia
 		{
 			// Keeps the duplicate check, so only one root survives when scenes load another.
 			base.Awake();
+			if (this != null) DontDestroyOnLoad(gameObject);
 		}
 		
 		////////////////////////////////////////

@@ -111,7 +111,7 @@ namespace FenbeNia
         /// Removes word.Length characters without checking that source starts with word. It throws
         /// FormatException when the rest is not an integer.
         /// </summary>
-        public static int StringRemoveStartToInt(string source, string word)
+        public static int StringRemoveStartToInt(this string source, string word)
         {
             // ex)
             // source => btn_num_000  -> word => btn_num_

@@ -1,4 +1,3 @@
-using SA.Android.Plugin;
 using System.Collections;
 using System.Collections.Generic;
 using System;
@@ -165,8 +164,7 @@ namespace FenbeNia
 			}
 
             print("AddGridChild() run time : " + (DateTime.Now - dt).TotalMilliseconds + "ms.");
-            // Time.time is in seconds, so this second figure is seconds despite the label.
-            print("AddGridChild() run time : " + (Time.time - time) + "ms.");
+            print("AddGridChild() run time : " + (Time.time - time) * 1000 + "ms.");
 		}
 
         public static GameObject AddChildParticle(GameObject parent, GameObject prefab) {
