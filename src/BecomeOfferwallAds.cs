@@ -167,7 +167,7 @@ public class BecomeOfferwallAds : MonoBehaviour
         IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention(name, param);
     }
 
-    public string getUserId()
+    public static string getUserId()
     {
         // The id is created once and saved right away, so it stays the same across launches. An
         // empty stored value counts as missing.

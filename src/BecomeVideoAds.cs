@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using UnityEngine.Advertisements;
 
 /// <summary>
 ///  리워드 비디오를 매니저
@@ -42,14 +43,23 @@ public class BecomeVideoAds : MonoBehaviour {
 	/// 유니티 광고를 보여줌
 	/// </summary>
 	public bool ShowUnityAd(){
-        return false;
+        if (!Advertisement.IsReady("rewardedVideo")) return false;
+        Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = result => { if (result == ShowResult.Finished) VideoFinished(); } });
+        return true;
     }
 	/// <summary>
 	/// 벙글 광고를 보여줌
 	/// </summary>
 	public bool ShowVungle(){
-        return false;
+        if (!Vungle.isAdvertAvailable()) return false;
+        Vungle.playAd();
+        return true;
     }
+
+	void OnEnable() { Vungle.onAdFinishedEvent += OnVungleFinished; }
+	void OnDisable() { Vungle.onAdFinishedEvent -= OnVungleFinished; }
+	void OnVungleFinished(AdFinishedEventArgs args) { if (args.IsCompletedView) VideoFinished(); }
+	void VideoFinished() { if (BecomeVideoAdsFinished != null) BecomeVideoAdsFinished(); }
 
 
 }
