@@ -19,46 +19,18 @@ public class UI_Card : MonoBehaviour
     /// </summary>
     public void SetInfo(int tab, int idx)
     {
-        string[] name;
-        string[] img;
-
-        switch ((Constants.Tab)tab)
-        {
-        case Constants.Tab.헤어:
-        {
-            XMLTable.HairCardTable[] table = XMLTableManager.Instance.hairCardTable;
-            XMLTable.HairCardTable row = table[Math.Min(PData.Lv, table.Length - 1)];
-            name = row.Name;
-            img = row.ImgFileName;
-        }
-        break;
-
-        case Constants.Tab.얼굴:
-        {
-            XMLTable.FaceCardTable[] table = XMLTableManager.Instance.faceCardTable;
-            XMLTable.FaceCardTable row = table[Math.Min(PData.Lv, table.Length - 1)];
-            name = row.Name;
-            img = row.ImgFileName;
-        }
-        break;
-
-        default:
-        {
-            XMLTable.StyleCardTable[] table = XMLTableManager.Instance.styleCardTable;
-            XMLTable.StyleCardTable row = table[Math.Min(PData.Lv, table.Length - 1)];
-            name = row.Name;
-            img = row.ImgFileName;
-        }
-        break;
-        }
+        XMLTableManager tables = XMLTableManager.Instance;
+        XMLTable.CardTable[] table = tab == (int)Constants.Tab.헤어 ? tables.hairCardTable
+            : tab == (int)Constants.Tab.얼굴 ? (XMLTable.CardTable[])tables.faceCardTable : tables.styleCardTable;
+        XMLTable.CardTable row = table[Math.Min(PData.Lv, table.Length - 1)];
 
         if (lblName != null)
         {
-            lblName.text = name[idx];
+            lblName.text = row.Name[idx];
         }
         if (spCard != null)
         {
-            spCard.spriteName = img[idx];
+            spCard.spriteName = row.ImgFileName[idx];
         }
     }
 }

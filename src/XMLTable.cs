@@ -51,19 +51,18 @@ namespace XMLTable {
 	/// <summary>
 	/// Card tables: row = level (0 to 4), Name and ImgFileName indexed by card 0 to 2.
 	/// </summary>
-	public class HairCardTable {
+	public class CardTable {
 		public string[] Name;
 		public string[] ImgFileName;
 	}
 
-	public class FaceCardTable {
-		public string[] Name;
-		public string[] ImgFileName;
+	public class HairCardTable : CardTable {
 	}
 
-	public class StyleCardTable {
-		public string[] Name;
-		public string[] ImgFileName;
+	public class FaceCardTable : CardTable {
+	}
+
+	public class StyleCardTable : CardTable {
 	}
 
 	/// <summary>
