@@ -15,12 +15,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		BecomeInappManager.OnPurchaseSucceed += OnPurchaseSucceed;
 		BecomeAdPlugin.InitAdComplete += initAdComplete;
 
-		if(Day7FacebookAPI.Instance != null) {
-			Day7FacebookAPI.Instance.OnReward += OnFacebookReward;
-		}
-		else {
-			Debug.LogWarning("InitAD: no Day7FacebookAPI in the scene, the Facebook like reward is not joined");
-		}
+		Day7FacebookAPI.Instance.OnReward += OnFacebookReward;
 		CouponManager.Instance.OnReward += OnCouponReward;
 		CouponManager.Instance.OnFailed += OnCouponFail;
 

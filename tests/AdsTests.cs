@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -22,9 +21,6 @@ public class AdsTests : GameTest
 	public AdsTests()
 	{
 		// Kept across tests (a real restart starts a new process): reset what these tests rely on.
-		UIManager.loadingScene = UIManager.Scene.main;
-		PDataBase.Init();
-		PDataBase.isADFree = false;
 		typeof(UIManager).GetField("IsTwitterAuntifivated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PelraRaPlugin.IsAdFree = false;
 		BecomeInappManager.PurchaseRequests.Clear();
@@ -42,23 +38,16 @@ public class AdsTests : GameTest
 		AccessToken.CurrentAccessToken = null;
 	}
 
-	/// <summary>Boots with permission (the intro is asked for) until the offerwall handlers exist (a second after start).</summary>
-	void BootToIntro()
+	/// <summary>Boots to the intro and waits until the offerwall handlers exist (a second after start).</summary>
+	void BootToOfferwalls()
 	{
-		PelraRaPlugin.PermissionGranted = true;
-		Boot();
+		BootToIntro();
 		Host.Advance(1.1f);
 	}
 
-	/// <summary>An NGUI button of that name clicked: it sends OnClick to the UIManager.</summary>
 	static void Click(string buttonName)
 	{
-		GameObject.Find("FrameworkRoot/UIManager").SendMessage("OnClick", new GameObject(buttonName));
-	}
-
-	static void ClickPopupButton(string buttonName)
-	{
-		UIFramework.Instance.SendMessage("OnClick", UIFramework.Instance.btn[1].transform.Find(buttonName).gameObject);
+		Scenes.Click(UIManager.Instance, buttonName);
 	}
 
 	static int Gold
@@ -77,7 +66,7 @@ public class AdsTests : GameTest
 	[InlineData("IAB2", "beauty_gold_11000", 11000, 3300, "inapp2")]
 	public void GoldPackGivesGoldOnlyWhenPaidThenTurnsAdsOffAndIsReported(string button, string productId, int gold, double price, string adjustToken)
 	{
-		BootToIntro();
+		BootToOfferwalls();
 		Click("puIAB"); // the button opening the purchase popup buys nothing
 		Click(button);
 		Assert.Equal(new[] { productId }, BecomeInappManager.PurchaseRequests);
@@ -99,7 +88,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void OfferwallPointsBecomeGoldOncePerReward()
 	{
-		BootToIntro();
+		BootToOfferwalls();
 		Tapjoy.AddEarnedCurrency(300);
 		Click("free0");
 		Assert.Equal(300, Gold);
@@ -164,29 +153,59 @@ public class AdsTests : GameTest
 	}
 
 	[Fact]
-	public void OnlyAFinishedVideoBringsTheMusicBack()
+	public void FeverVideoBringsMusicBackAndRunsTenSecondsOfFever()
 	{
-		BootToIntro();
-		// Unity Ads skipped: no reward.
-		AudioController.EnableMusic(false);
-		Advertisement.NextResult = ShowResult.Skipped;
-		Click("free2");
-		Host.Advance(0.5f);
+		UI_Ingame ui = StartGame();
+		Host.Advance(1f); // the tab fills with items, one a frame
+		int items = ui.main_tabs[ui.curTab].transform.childCount;
+		ui.Main_OpenPuFever();
+		Scenes.Click(ui, "feverClose");
+		Assert.False(ui.main_GoPuFever.activeSelf);
 		Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
-		Assert.False(AudioController.IsMusicEnabled());
-		// Unity Ads not ready: Vungle plays; a view not completed gives nothing.
-		Advertisement.Ready = false;
-		Vungle.CompleteNextView = false;
-		Click("free2");
-		Host.Advance(0.5f);
-		Assert.Equal(1, Vungle.PlayCount);
-		Assert.False(AudioController.IsMusicEnabled());
-		// A completed view brings the music back after a tenth of a second.
-		Vungle.CompleteNextView = true;
-		Click("free2");
-		Assert.False(AudioController.IsMusicEnabled());
+		Assert.False(AudioController.IsMusicEnabled()); // off while the video plays
+
 		Host.Advance(0.2f);
 		Assert.True(AudioController.IsMusicEnabled());
+		Assert.True(ui.main_isFever);
+		Assert.Equal("playbgm_fevertime", AudioController.CurrentMusicID);
+		Assert.Equal(0.1f, ui.main_char.idleTime);
+		Assert.Equal(items + 1, ui.main_tabs[ui.curTab].transform.childCount);
+		Assert.All(ui.main_GoFeverAni, go => Assert.True(go.activeSelf));
+
+		Host.Advance(10f);
+		Assert.False(ui.main_isFever);
+		Assert.Equal(0.15f, ui.main_char.idleTime);
+		Assert.Equal("playbgm_stage0_3", AudioController.CurrentMusicID);
+		Assert.All(ui.main_GoFeverAni, go => Assert.False(go.activeSelf));
+		Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void OnlyAFinishedVideoStartsFever()
+	{
+		UI_Ingame ui = StartGame();
+		Host.Advance(1f); // the tab fills with items, one a frame
+		ui.Main_OpenPuFever();
+		Scenes.Click(ui, "feverCancel");
+		Assert.False(ui.main_GoPuFever.activeSelf);
+		Assert.Empty(Advertisement.Shown);
+
+		Advertisement.NextResult = ShowResult.Skipped;
+		Scenes.Click(UIManager.Instance, "free2");
+		Host.Advance(0.5f);
+		Assert.Single(Advertisement.Shown);
+		Assert.False(ui.main_isFever);
+		// Unity Ads not ready: Vungle plays instead; a view not completed gives nothing.
+		Advertisement.Ready = false;
+		Vungle.CompleteNextView = false;
+		Scenes.Click(UIManager.Instance, "free2");
+		Host.Advance(0.5f);
+		Assert.Equal(1, Vungle.PlayCount);
+		Assert.False(ui.main_isFever);
+		Vungle.CompleteNextView = true;
+		Scenes.Click(UIManager.Instance, "free2");
+		Host.Advance(0.5f);
+		Assert.True(ui.main_isFever);
 	}
 
 	[Fact]
@@ -208,7 +227,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void TwitterPostAndKakaoStorySubscribeEachRewardOnce()
 	{
-		BootToIntro();
+		BootToOfferwalls();
 		Click("evt3"); // signs in first; the button is replayed and the post goes out
 		Assert.Equal(new[] { Constants.kasMent[1] }, AndroidTwitterManager.Instance.Posts);
 		Assert.Equal(50, Gold);
@@ -229,7 +248,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void SavePicPrivacyAndReviewPrompt()
 	{
-		BootToIntro();
+		BootToOfferwalls();
 		Click("savePic");
 		Host.Frame();
 		Assert.Single(Directory.GetFiles(Path.Combine(dataDir, "bornbeauty"), "MyScreenshot_*.jpg"));
@@ -241,11 +260,11 @@ public class AdsTests : GameTest
 		string storePage = "https://play.google.com/store/apps/details?id=" + Application.identifier;
 		UIManager.Instance.OpenPuAppReview();
 		Assert.Equal("Enjoying the game? Please leave a review!", PopupText);
-		ClickPopupButton("PRINOTO_PopupCancel");
+		Scenes.Click(UIFramework.Instance, "PRINOTO_PopupCancel");
 		Assert.DoesNotContain(storePage, Host.OpenedUrls);
 		Assert.Equal(0, PlayerPrefs.GetInt("isClearReview"));
 		UIManager.Instance.OpenPuAppReview();
-		ClickPopupButton("PRINOTO_PopupOk");
+		Scenes.Click(UIFramework.Instance, "PRINOTO_PopupOk");
 		Assert.Single(Host.OpenedUrls, storePage);
 		// Saved before leaving for the store, so the prompt is not offered again after a restart.
 		Host.Reset();

@@ -20,9 +20,30 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataDir);
 		Host.Reset();
 		Host.SceneLoader = null;
+		NewProcess();
 		PelraRaPlugin.PermissionGranted = false;
 		PelraRaPlugin.GrantWhenAsked = true;
+		PelraRaPlugin.PermissionRequests = 0;
 		Application.logMessageReceived += OnLog;
+	}
+
+	/// <summary>
+	/// Static game state outlives the engine's objects: put it back as a new process has it, so a
+	/// boot then loads only what the save holds.
+	/// </summary>
+	protected static void NewProcess()
+	{
+		UIManager.loadingScene = UIManager.Scene.main;
+		PDataBase.Init();
+		PData.Init();
+		PData.Lv = 0;
+		PData.Exp = 0;
+		PData.AppleLv = 0;
+		PData.ItemRegenLv = 0;
+		PData.isOpenLv5 = false;
+		PData.appleTimer = 0;
+		PData.dailyReward = default(DateTime);
+		PDataBase.isADFree = false;
 	}
 
 	void OnLog(string condition, string stackTrace, LogType type)
@@ -35,6 +56,33 @@ public abstract class GameTest : IDisposable
 	{
 		MainScene.Build();
 		Assert.True(Host.RunUntil(() => Host.LoadedScenes.Count > 0, 10f));
+	}
+
+	/// <summary>Boots with the scenes built on request until the intro (or, without permission, the logo) stands.</summary>
+	protected void BootToIntro(bool permissionGranted = true)
+	{
+		PelraRaPlugin.PermissionGranted = permissionGranted;
+		Scenes.LoadOnRequest();
+		Boot();
+		Host.Frame();
+		logs.Clear();
+	}
+
+	/// <summary>
+	/// Boots to the intro, where the loaded save is given the prolog and tutorials cleared and
+	/// today's daily reward taken; prepare may change it; then the start button is pressed.
+	/// </summary>
+	protected UI_Ingame StartGame(Action prepare = null, string startButton = "시작하기")
+	{
+		BootToIntro();
+		PDataBase.isClearProlog = true;
+		for (int i = 0; i < PDataBase.isClearTutorial.Length; i++) PDataBase.isClearTutorial[i] = true;
+		PData.dailyReward = DateTime.Now;
+		prepare?.Invoke();
+		Scenes.Click(UnityEngine.Object.FindObjectOfType<UI_Intro>(), startButton);
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_Ingame>() != null, 10f));
+		Host.Frame();
+		return UnityEngine.Object.FindObjectOfType<UI_Ingame>();
 	}
 
 	public virtual void Dispose()

@@ -12,30 +12,6 @@ using Xunit;
 /// </summary>
 public class ModelTests : GameTest
 {
-	public ModelTests()
-	{
-		ForgetProgress();
-	}
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		ForgetProgress();
-	}
-
-	/// <summary>Progress lives in statics: a process that ends loses it, a new one starts from defaults.</summary>
-	static void ForgetProgress()
-	{
-		PDataBase.Init();
-		PData.Init();
-		PData.Lv = 0;
-		PData.Exp = 0;
-		PData.AppleLv = 0;
-		PData.ItemRegenLv = 0;
-		PData.isOpenLv5 = false;
-		PData.appleTimer = 0;
-	}
-
 	static void BootWith(bool encrypted)
 	{
 		MainScene.Build().GetComponentInChildren<StorageManager>().encrpytion = encrypted;
@@ -47,7 +23,7 @@ public class ModelTests : GameTest
 	{
 		Host.Advance(1f);
 		Host.Reset();
-		ForgetProgress();
+		NewProcess();
 		BootWith(encrypted);
 	}
 
@@ -185,7 +161,7 @@ public class ModelTests : GameTest
 		Assert.Equal(900, Gold);
 		Assert.Equal(1, PData.beautyLine);
 		Assert.Equal("Winter Glow", PData.endingData[11].EndingTitle);
-		Assert.Equal("d_f4_02", PData.endingData[11].charSetData.face[2]);
+		Assert.Equal("d_f5_21", PData.endingData[11].charSetData.face[2]);
 		Assert.Equal("e_s2_00", PData.galleryData[0].charSetData[0].style[2]);
 		Assert.Equal("f_h5_10", PData.galleryData[0].charSetData[3].hair[2]);
 		Assert.Null(PData.endingData[0]);

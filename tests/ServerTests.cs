@@ -19,14 +19,11 @@ public class ServerTests : GameTest
 	public ServerTests()
 	{
 		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", server.BaseUrl);
-		// Static, so kept across tests: a scene recorded as loading is not loaded again.
-		UIManager.loadingScene = UIManager.Scene.main;
 	}
 
 	public override void Dispose()
 	{
 		base.Dispose();
-		UIManager.loadingScene = UIManager.Scene.main;
 		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", null);
 		server.Stop();
 	}

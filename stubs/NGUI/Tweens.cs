@@ -40,15 +40,18 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
+		// As NGUI does, the update that starts the tween does not advance it.
+		float delta = Time.deltaTime;
 		if (!mStarted)
 		{
+			delta = 0f;
 			mStarted = true;
 			mStartTime = Time.time + delay;
 		}
 		if (Time.time < mStartTime)
 			return;
 
-		mFactor += amountPerDelta * Time.deltaTime;
+		mFactor += amountPerDelta * delta;
 		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Math.Clamp(mFactor, 0f, 1f);
