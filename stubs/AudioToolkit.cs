@@ -36,14 +36,11 @@ public class AudioSubItem
 
 public class AudioItem
 {
-    public string Name;
     public AudioSubItem[] subItems;
 }
 
 public class AudioObject : MonoBehaviour
 {
-    public string audioID;
-
     public AudioSource primaryAudioSource
     {
         get { return GetComponent<AudioSource>(); }
@@ -130,7 +127,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         {
             AudioClip clip = new AudioClip();
             clip.name = audioID;
-            item = new AudioItem { Name = audioID, subItems = new[] { new AudioSubItem { Clip = clip } } };
+            item = new AudioItem { subItems = new[] { new AudioSubItem { Clip = clip } } };
             items[audioID] = item;
         }
         return item;
@@ -174,7 +171,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             go.transform.parent = transform;
             go.AddComponent<AudioSource>();
             ao = go.AddComponent<AudioObject>();
-            ao.audioID = audioID;
             audioObjects[audioID] = ao;
         }
         return ao;

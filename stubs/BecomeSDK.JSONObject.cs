@@ -1,7 +1,7 @@
 // Stand-in for the JSONObject reader that ships in the "Become" SDK (BecomeSDK.JSONObject), not the
 // real library: a small JSON tree whose parsing is done by System.Text.Json. Objects and arrays keep
-// their values in `list` (objects also their names in `keys`), strings in `str`, numbers in `n`,
-// true/false in `b`. Text that is not JSON gives a NULL object; a missing key gives null.
+// their values in `list` (objects also their names in `keys`), strings in `str`, numbers in `n`.
+// Text that is not JSON gives an empty object; a missing key gives null.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -9,22 +9,10 @@ namespace BecomeSDK
 {
     public class JSONObject
     {
-        public enum Type
-        {
-            NULL,
-            STRING,
-            NUMBER,
-            OBJECT,
-            ARRAY,
-            BOOL,
-        }
-
-        public Type type = Type.NULL;
         public List<JSONObject> list;
         public List<string> keys;
         public string str;
         public float n;
-        public bool b;
 
         /// <summary>
         /// Parses str. maxDepth and storeExcessLevels are not used (System.Text.Json's depth limit
@@ -48,18 +36,12 @@ namespace BecomeSDK
             }
             catch (JsonException)
             {
-                type = Type.NULL;
             }
         }
 
         JSONObject(JsonElement element)
         {
             Fill(element);
-        }
-
-        public bool IsNull
-        {
-            get { return type == Type.NULL; }
         }
 
         /// <summary>The value named index in an object, or null.</summary>
@@ -78,7 +60,6 @@ namespace BecomeSDK
             switch (e.ValueKind)
             {
                 case JsonValueKind.Object:
-                    type = Type.OBJECT;
                     list = new List<JSONObject>();
                     keys = new List<string>();
                     foreach (JsonProperty p in e.EnumerateObject())
@@ -88,7 +69,6 @@ namespace BecomeSDK
                     }
                     break;
                 case JsonValueKind.Array:
-                    type = Type.ARRAY;
                     list = new List<JSONObject>();
                     foreach (JsonElement item in e.EnumerateArray())
                     {
@@ -96,20 +76,10 @@ namespace BecomeSDK
                     }
                     break;
                 case JsonValueKind.String:
-                    type = Type.STRING;
                     str = e.GetString();
                     break;
                 case JsonValueKind.Number:
-                    type = Type.NUMBER;
                     n = (float)e.GetDouble();
-                    break;
-                case JsonValueKind.True:
-                case JsonValueKind.False:
-                    type = Type.BOOL;
-                    b = e.GetBoolean();
-                    break;
-                default:
-                    type = Type.NULL;
                     break;
             }
         }

@@ -82,11 +82,6 @@ namespace Facebook.Unity
             object value;
             return ResultDictionary.TryGetValue(key, out value) ? value as string : null;
         }
-
-        public override string ToString()
-        {
-            return RawResult;
-        }
     }
 
     internal class AppLinkResult : ResultBase, IAppLinkResult
@@ -166,8 +161,6 @@ namespace Facebook.Unity.Example
     /// </summary>
     internal abstract class MenuBase : MonoBehaviour
     {
-        protected string Status { get; set; } = "Ready";
-
         protected string LastResponse { get; set; } = string.Empty;
 
         protected abstract void GetGui();
@@ -181,22 +174,18 @@ namespace Facebook.Unity.Example
         {
             if (result == null)
             {
-                Status = "Null Response";
                 LastResponse = "Null Response";
             }
             else if (!string.IsNullOrEmpty(result.Error))
             {
-                Status = "Error";
                 LastResponse = "Error Response:\n" + result.Error;
             }
             else if (result.Cancelled)
             {
-                Status = "Cancelled";
                 LastResponse = "Cancelled Response:\n" + result.RawResult;
             }
             else
             {
-                Status = "Success";
                 LastResponse = "Success Response:\n" + result.RawResult;
             }
             Debug.Log(GetType().Name + " " + LastResponse);

@@ -16,18 +16,12 @@ namespace IgaworksUnityAOS
         public static callbackClosedOfferwallPage OnClosedOfferwallPage;
         public static callbackGetRewardInfo OnGetRewardInfo;
 
-        public static bool IsPluginInitialized { get; private set; }
-
         public static void InitPlugin()
         {
-            IsPluginInitialized = true;
         }
 
         public static class Common
         {
-            public static bool IsSessionStarted { get; private set; }
-            public static string UserId { get; private set; }
-
             public static void startApplication()
             {
                 Debug.Log("Igaworks application started");
@@ -35,17 +29,14 @@ namespace IgaworksUnityAOS
 
             public static void startSession()
             {
-                IsSessionStarted = true;
             }
 
             public static void endSession()
             {
-                IsSessionStarted = false;
             }
 
             public static void setUserId(string userId)
             {
-                UserId = userId;
             }
         }
 
@@ -65,14 +56,11 @@ namespace IgaworksUnityAOS
             static bool offerwallListener;
             static bool rewardListener;
 
-            public static bool SensorLandscapeEnabled { get; private set; }
-
             /// <summary>How many times the offerwall was opened (for the host and tests).</summary>
             public static int OfferwallOpenCount { get; private set; }
 
             public static void setSensorLandscapeEnable(bool enable)
             {
-                SensorLandscapeEnabled = enable;
             }
 
             public static void setAdpopcornOfferwallEventListener()
@@ -148,11 +136,8 @@ namespace IgaworksUnityAOS
             /// <summary>Keys of the popups shown, in order (for the host and tests).</summary>
             public static readonly List<string> ShownPopups = new List<string>();
 
-            public static bool IsInitialized { get; private set; }
-
             public static void initialize()
             {
-                IsInitialized = true;
             }
 
             public static void requestPopupResource()

@@ -16,8 +16,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -31,29 +29,9 @@ namespace UnityEngine.Advertisements
         /// <summary>Placements shown, in order (null for the default one) (for the host and tests).</summary>
         public static readonly List<string> Shown = new List<string>();
 
-        public static bool IsReady()
-        {
-            return Ready;
-        }
-
         public static bool IsReady(string placementId)
         {
             return Ready;
-        }
-
-        public static void Show()
-        {
-            Show(null, null);
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
-        }
-
-        public static void Show(ShowOptions showOptions)
-        {
-            Show(null, showOptions);
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

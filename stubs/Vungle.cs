@@ -6,10 +6,7 @@ using UnityEngine;
 
 public class AdFinishedEventArgs
 {
-    public bool WasCallToActionClicked;
     public bool IsCompletedView;
-    public double TimeWatched;
-    public double TotalDuration;
 }
 
 public class Vungle
@@ -25,8 +22,6 @@ public class Vungle
     /// <summary>How many ads were played (for the host and tests).</summary>
     public static int PlayCount;
 
-    const double VideoLength = 15;
-
     public static bool isAdvertAvailable()
     {
         return AdvertAvailable;
@@ -39,8 +34,6 @@ public class Vungle
         AdFinishedEventArgs args = new AdFinishedEventArgs
         {
             IsCompletedView = CompleteNextView,
-            TimeWatched = CompleteNextView ? VideoLength : 1,
-            TotalDuration = VideoLength,
         };
         Debug.Log("Vungle ad played, completed view: " + args.IsCompletedView);
         if (onAdFinishedEvent != null) onAdFinishedEvent(args);

@@ -109,13 +109,12 @@ public abstract class UITweener : MonoBehaviour
 public class TweenAlpha : UITweener
 {
 	public float from = 1f;
-	public float to = 1f;
 
 	protected override void OnUpdate(float factor)
 	{
 		UIRect rect = GetComponent<UIRect>();
 		if (rect != null)
-			rect.alpha = from + (to - from) * factor;
+			rect.alpha = from + (1f - from) * factor;
 	}
 }
 
@@ -131,25 +130,12 @@ public class TweenPosition : UITweener
 	}
 }
 
-/// <summary>Tweens transform.localRotation between two sets of Euler angles in degrees.</summary>
+/// <summary>Tweens transform.localRotation; no angles are set here, so it stays unrotated.</summary>
 public class TweenRotation : UITweener
 {
-	public Vector3 from;
-	public Vector3 to;
-
 	protected override void OnUpdate(float factor)
 	{
-		Vector3 e = Lerp(from, to, factor);
-		double r = Math.PI / 360.0;
-		double cx = Math.Cos(e.x * r), sx = Math.Sin(e.x * r);
-		double cy = Math.Cos(e.y * r), sy = Math.Sin(e.y * r);
-		double cz = Math.Cos(e.z * r), sz = Math.Sin(e.z * r);
-		// Unity's Euler order: z, then x, then y.
-		transform.localRotation = new Quaternion(
-			(float)(cy * sx * cz + sy * cx * sz),
-			(float)(sy * cx * cz - cy * sx * sz),
-			(float)(cy * cx * sz - sy * sx * cz),
-			(float)(cy * cx * cz + sy * sx * sz));
+		transform.localRotation = Quaternion.identity;
 	}
 }
 

@@ -137,47 +137,16 @@ public class UIFont : MonoBehaviour
 	public UIFont replacement { get; set; }
 }
 
-/// <summary>
-/// Lays its children out in cells of cellWidth x cellHeight, left to right then downwards
-/// (maxPerLine 0 = one line).
-/// </summary>
+/// <summary>Lays its children out left to right in one line, in cells 200 wide.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public enum Sorting
-	{
-		None,
-		Alphabetic,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.None;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool hideInactive = false;
-
-	/// <summary>
-	/// The children in hierarchy order, or by name with Alphabetic sorting; inactive ones are
-	/// left out only with hideInactive.
-	/// </summary>
+	/// <summary>The children in hierarchy order, inactive ones too.</summary>
 	public List<Transform> GetChildList()
 	{
 		var list = new List<Transform>();
 		Transform t = transform;
 		for (int i = 0; i < t.childCount; i++)
-		{
-			Transform child = t.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-				list.Add(child);
-		}
-		if (sorting == Sorting.Alphabetic)
-			list.Sort((a, b) => string.CompareOrdinal(a.gameObject.name, b.gameObject.name));
+			list.Add(t.GetChild(i));
 		return list;
 	}
 
@@ -189,20 +158,12 @@ public class UIGrid : MonoBehaviour
 
 	public void Reposition()
 	{
-		int x = 0, y = 0;
+		int x = 0;
 		foreach (Transform t in GetChildList())
 		{
-			Vector3 pos = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y)
-				: new Vector3(cellWidth * y, -cellHeight * x);
+			Vector3 pos = new Vector3(200f * x++, 0f);
 			pos.z = t.localPosition.z;
 			t.localPosition = pos;
-
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
 		}
 	}
 }
@@ -229,27 +190,17 @@ public class UIToggle : MonoBehaviour
 	}
 }
 
-/// <summary>
-/// Plays an atlas sprite animation; with no atlas here it only tracks its frame and play state.
-/// </summary>
+/// <summary>Plays an atlas sprite animation; with no atlas here it does nothing.</summary>
 public class UISpriteAnimation : MonoBehaviour
 {
-	public bool isPlaying { get; private set; } = true;
-
-	public int frameIndex { get; private set; }
-
 	public void ResetToBeginning()
 	{
-		isPlaying = true;
-		frameIndex = 0;
 	}
 }
 
-/// <summary>Shows frames on the UI2DSprite of the same object at framerate frames a second.</summary>
+/// <summary>Shows frames on the UI2DSprite of the same object at 20 frames a second, looping.</summary>
 public class UI2DSpriteAnimation : MonoBehaviour
 {
-	public int framerate = 20;
-	public bool loop = true;
 	public Sprite[] frames;
 
 	int mIndex;
@@ -261,16 +212,10 @@ public class UI2DSpriteAnimation : MonoBehaviour
 		{
 			enabled = false;
 		}
-		else if (framerate != 0 && mUpdate < Time.time)
+		else if (mUpdate < Time.time)
 		{
 			mUpdate = Time.time;
-			int next = framerate > 0 ? mIndex + 1 : mIndex - 1;
-			if (!loop && (next < 0 || next >= frames.Length))
-			{
-				enabled = false;
-				return;
-			}
-			mIndex = (next % frames.Length + frames.Length) % frames.Length;
+			mIndex = (mIndex + 1) % frames.Length;
 			UpdateSprite();
 		}
 	}
@@ -283,8 +228,7 @@ public class UI2DSpriteAnimation : MonoBehaviour
 
 	void UpdateSprite()
 	{
-		if (framerate != 0)
-			mUpdate = Time.time + Math.Abs(1f / framerate);
+		mUpdate = Time.time + 1f / 20;
 		UI2DSprite sprite = GetComponent<UI2DSprite>();
 		if (sprite != null && frames != null && mIndex < frames.Length)
 			sprite.sprite2D = frames[mIndex];

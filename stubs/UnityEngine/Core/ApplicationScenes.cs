@@ -4,22 +4,6 @@ namespace UnityEngine
 {
     public static partial class Application
     {
-        // The last scene loaded without "Additive".
-        public static string loadedLevelName
-        {
-            get { return Engine.loadedLevelName; }
-        }
-
-        public static void LoadLevel(string name)
-        {
-            Engine.QueueLoad(name, false, null);
-        }
-
-        public static void LoadLevelAdditive(string name)
-        {
-            Engine.QueueLoad(name, true, null);
-        }
-
         public static AsyncOperation LoadLevelAsync(string name)
         {
             AsyncOperation op = new AsyncOperation();

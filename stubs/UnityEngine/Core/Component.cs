@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine API (not the engine): Component and Behaviour.
-using System;
 
 namespace UnityEngine
 {
@@ -29,24 +28,9 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -64,19 +48,9 @@ namespace UnityEngine
             return owner.GetComponentInParent<T>();
         }
 
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
         }
     }
 

@@ -12,9 +12,8 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal object wait;           // what the routine last yielded
-        internal int waitFrame;         // Time.frameCount when it yielded
+        internal int waitFrame;         // Engine.frameCount when it yielded
         internal double waitUntil;      // WaitForSeconds: simulated time to resume at
         internal bool finished;         // ran to the end (or threw)
         internal bool stopped;          // stopped before the end

@@ -26,7 +26,6 @@ namespace UnityEngine
 
         internal static double time;
         internal static int frameCount;
-        internal static string loadedLevelName = "";
         internal static HashSet<KeyCode> keysNext = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>();
         internal static List<string> clicksNext = new List<string>(), clicksNow = new List<string>();
 
@@ -153,7 +152,7 @@ namespace UnityEngine
             MethodInfo m = Callback(target.GetType(), name);
             if (m == null) return;
             IEnumerator routine = Invoke(target, m, null) as IEnumerator;
-            if (routine != null) StartCoroutine(target, routine, null);
+            if (routine != null) StartCoroutine(target, routine);
         }
 
         // SendMessage to one behaviour; false when it has no such method.
@@ -163,7 +162,7 @@ namespace UnityEngine
             if (m == null) return false;
             object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
             IEnumerator routine = Invoke(target, m, args) as IEnumerator;
-            if (routine != null) StartCoroutine(target, routine, null);
+            if (routine != null) StartCoroutine(target, routine);
             return true;
         }
 
@@ -213,7 +212,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.destroyed || owner.dying || owner.owner == null || !owner.owner.IsLive)
@@ -224,7 +223,6 @@ namespace UnityEngine
             Coroutine co = new Coroutine();
             co.owner = owner;
             co.routine = routine;
-            co.methodName = methodName;
             owner.coroutines.Add(co);
             coroutines.Add(co);
             Step(co);
@@ -265,7 +263,7 @@ namespace UnityEngine
             co.waitFrame = frameCount;
             // A yielded IEnumerator runs as a nested coroutine of the same behaviour.
             if (y is IEnumerator nested && !(y is WWW))
-                y = StartCoroutine(co.owner, nested, null);
+                y = StartCoroutine(co.owner, nested);
             co.wait = y;
             if (y is WaitForSeconds w) co.waitUntil = time + w.seconds;
         }
@@ -499,7 +497,6 @@ namespace UnityEngine
                         if (!go.isAsset && !go.destroyed && go.transform.parentTransform == null && !go.keepOnLoad)
                             DestroyGameObject(go);
                     }
-                    loadedLevelName = load.name;
                 }
                 Host.LoadedScenes.Add(load.name);
                 if (Host.SceneLoader != null)
@@ -577,7 +574,6 @@ namespace UnityEngine
             keysNow.Clear();
             clicksNext.Clear();
             clicksNow.Clear();
-            loadedLevelName = "";
             time = 0;
             frameCount = 0;
         }

@@ -20,7 +20,7 @@ namespace UnityEngine
         // Runs the routine up to its first yield now; the frame loop resumes it.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
         // Starts the coroutine method of that name (private ones too).
@@ -37,24 +37,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Engine.StartCoroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) Engine.Stop(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.routine == routine) Engine.Stop(c);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.methodName == methodName) Engine.Stop(c);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()

@@ -62,11 +62,6 @@ namespace UnityEngine
         }
 
         // Deep copy of the hierarchy (see Engine.Instantiate); the copy is a live scene object.
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Instantiate(original);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original);

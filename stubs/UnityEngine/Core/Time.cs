@@ -12,10 +12,5 @@ namespace UnityEngine
         {
             get { return Host.DeltaTime; }
         }
-
-        public static int frameCount
-        {
-            get { return Engine.frameCount; }
-        }
     }
 }

@@ -27,27 +27,10 @@ namespace UnityEngine
             NotAvailable(className + "." + methodName + "()");
         }
 
-        public ReturnType Call<ReturnType>(string methodName, params object[] args)
-        {
-            NotAvailable(className + "." + methodName + "()");
-            return default(ReturnType);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            NotAvailable(className + "." + methodName + "()");
-        }
-
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             NotAvailable(className + "." + methodName + "()");
             return default(ReturnType);
-        }
-
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            NotAvailable(className + "." + fieldName);
-            return default(FieldType);
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)

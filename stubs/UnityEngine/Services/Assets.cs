@@ -3,23 +3,12 @@
 // pixels or samples.
 using System;
 using System.Reflection;
-using System.Text;
 
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
         byte[] data;
-
-        public TextAsset()
-            : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? "");
-        }
 
         internal TextAsset(string name, byte[] bytes)
         {
@@ -31,22 +20,11 @@ namespace UnityEngine
         {
             get { return (byte[])data.Clone(); }
         }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
-        }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 
     public class Texture : Object
     {
         public int width { get; internal set; } = 1;
-        public int height { get; internal set; } = 1;
     }
 
     public class Texture2D : Texture
@@ -54,20 +32,16 @@ namespace UnityEngine
         public Texture2D(int width, int height)
         {
             this.width = width;
-            this.height = height;
         }
 
-        /// <summary>A placeholder for an image file: only its name and, for a PNG, its size.</summary>
+        /// <summary>A placeholder for an image file: only its name and, for a PNG, its width.</summary>
         internal static Texture2D FromFile(string name, byte[] file)
         {
-            int w = 1, h = 1;
-            // PNG: signature, then the IHDR chunk with big-endian width and height.
+            int w = 1;
+            // PNG: signature, then the IHDR chunk with big-endian width.
             if (file.Length >= 24 && file[0] == 0x89 && file[1] == (byte)'P' && file[12] == (byte)'I' && file[13] == (byte)'H')
-            {
                 w = (file[16] << 24) | (file[17] << 16) | (file[18] << 8) | file[19];
-                h = (file[20] << 24) | (file[21] << 16) | (file[22] << 8) | file[23];
-            }
-            Texture2D texture = new Texture2D(w, h);
+            Texture2D texture = new Texture2D(w, 1);
             texture.name = name;
             return texture;
         }

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         const string FileName = "PlayerPrefs.txt";
         const string IntKind = "int";
-        const string FloatKind = "float";
         const string StringKind = "string";
 
         // key -> (kind, value); null until first loaded.
@@ -22,11 +21,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Set(key, IntKind, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, FloatKind, value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         public static void SetString(string key, string value)
@@ -44,20 +38,6 @@ namespace UnityEngine
             string value;
             int result;
             if (TryGet(key, IntKind, out value) && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
-                return result;
-            return defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string value;
-            float result;
-            if (TryGet(key, FloatKind, out value) && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                 return result;
             return defaultValue;
         }
@@ -82,11 +62,6 @@ namespace UnityEngine
         {
             if (key != null)
                 Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         /// <summary>Writes every value to PlayerPrefs.txt.</summary>

@@ -25,15 +25,11 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             string target = Rewrite(url);
             lock (sync)
                 inFlight.Add(this);
             task = Task.Run(() => Get(target));
         }
-
-        /// <summary>The URL as given (before the base-URL setting is applied).</summary>
-        public string url { get; private set; }
 
         public bool isDone
         {
@@ -46,19 +42,9 @@ namespace UnityEngine
             get { return done ? errorText : null; }
         }
 
-        public byte[] bytes
-        {
-            get { return done ? data : new byte[0]; }
-        }
-
         public string text
         {
             get { return done ? System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : ""; }
-        }
-
-        public float progress
-        {
-            get { return done ? 1f : 0f; }
         }
 
         public void Dispose()
@@ -71,11 +57,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return s == null ? null : WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return s == null ? null : WebUtility.UrlDecode(s);
         }
 
         async Task Get(string target)
