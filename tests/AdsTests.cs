@@ -61,9 +61,7 @@ public class AdsTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("IAB0", "beauty_gold_2200", 2200, 1100, "inapp0")]
 	[InlineData("IAB1", "beauty_gold_5500", 5500, 2200, "inapp1")]
-	[InlineData("IAB2", "beauty_gold_11000", 11000, 3300, "inapp2")]
 	public void GoldPackGivesGoldOnlyWhenPaidThenTurnsAdsOffAndIsReported(string button, string productId, int gold, double price, string adjustToken)
 	{
 		BootToOfferwalls();

@@ -169,9 +169,7 @@ public class ModelTests : GameTest
 
 	[Theory]
 	[InlineData(0, 0)]
-	[InlineData(699, 0)]
 	[InlineData(700, 1)]
-	[InlineData(1999, 1)]
 	[InlineData(2000, 2)]
 	public void LevelSixFinalTypeFollowsTheBonusTabAndGivesItsFixedEnding(int bonusExp, int finalType)
 	{

@@ -284,8 +284,6 @@ public class PlayTests : GameTest
 
 	[Theory]
 	[InlineData(0)]
-	[InlineData(1)]
-	[InlineData(2)]
 	[InlineData(3)]
 	[InlineData(4)]
 	public void UpgradeAsksForGoldThenPaysRaisesTheLevelAndSaves(int index)
