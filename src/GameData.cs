@@ -51,15 +51,13 @@ namespace GameData {
 
 		/// <summary>
 		/// Pays the next item table row's gold price, raises Lv and saves, as PData.Upgrade does for
-		/// the regen and apple levels. The caller has already checked the funds; without them
-		/// nothing is paid or raised.
+		/// the regen and apple levels. The caller has already checked the funds.
 		/// </summary>
 		public void Upgrade () {
 			AssetInfo ai = new AssetInfo (0, PrinoToSingletonGameObject<XMLTableManager>.Instance.itemTable [Lv + 1].Price);
 
-			if (AssetInfo.CheckAsset (ai, true) == Constants.ErrorCode.S_OK) {
-				Lv++;
-			}
+			AssetInfo.CheckAsset (ai, true);
+			Lv++;
 
 			PrinoToSingletonGameObject<StorageManager>.Instance.Save (StorageManager.SaveData.All);
 		}

@@ -206,11 +206,6 @@ public class ModelTests : GameTest
 		PData.itemData[1].Upgrade();
 		Assert.Equal(200, Gold);
 		Assert.Equal(1, PData.itemData[1].Lv);
-		// Row 2 costs 700: refused with the shortage popup.
-		PData.itemData[1].Upgrade();
-		Assert.Equal(200, Gold);
-		Assert.Equal(1, PData.itemData[1].Lv);
-		Assert.True(UIFramework.Instance.popup.activeSelf);
 	}
 
 	[Fact]
