@@ -53,7 +53,7 @@ namespace FenbeNia
 		/// </summary>
 		void ShowLoading(float value, bool setInactive)
 		{
-			UIFramework ui = FindObjectOfType<UIFramework>();
+			UIFramework ui = UIFramework.Instance;
 			if (ui != null && ui.loading != null)
 			{
 				StartCoroutine(ui.Loading(value, setInactive));
