@@ -50,16 +50,6 @@ public class AdsTests : GameTest
 		Scenes.Click(UIManager.Instance, buttonName);
 	}
 
-	static int Gold
-	{
-		get { return PDataBase.asset[0].Value; }
-	}
-
-	static string PopupText
-	{
-		get { return UIFramework.Instance.popup.activeSelf ? UIFramework.Instance.label.GetComponent<UILabel>().text : null; }
-	}
-
 	[Theory]
 	[InlineData("IAB1", "beauty_gold_5500", 5500, 2200, "inapp1")]
 	public void GoldPackGivesGoldOnlyWhenPaidThenTurnsAdsOffAndIsReported(string button, string productId, int gold, double price, string adjustToken)
@@ -153,7 +143,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void FeverVideoBringsMusicBackAndRunsTenSecondsOfFever()
 	{
-		UI_Ingame ui = StartGame();
+		StartGame();
 		Host.Advance(1f); // the tab fills with items, one a frame
 		int items = ui.main_tabs[ui.curTab].transform.childCount;
 		ui.Main_OpenPuFever();
@@ -181,7 +171,7 @@ public class AdsTests : GameTest
 	[Fact]
 	public void OnlyAFinishedVideoStartsFever()
 	{
-		UI_Ingame ui = StartGame();
+		StartGame();
 		Host.Advance(1f); // the tab fills with items, one a frame
 		ui.Main_OpenPuFever();
 		Scenes.Click(ui, "feverCancel");

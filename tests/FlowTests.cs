@@ -25,21 +25,9 @@ public class FlowTests : GameTest
 		base.Dispose();
 	}
 
-	UI_Ingame ui;
-
 	void Click(string buttonName)
 	{
 		Scenes.Click(ui, buttonName);
-	}
-
-	bool Open(Panel panel)
-	{
-		return ui.goPanel.transform.Find("Panel_" + panel).gameObject.activeSelf;
-	}
-
-	static string PopupText
-	{
-		get { return UIFramework.Instance.popup.activeSelf ? UIFramework.Instance.label.GetComponent<UILabel>().text : null; }
 	}
 
 	static void PopupOk()
@@ -140,7 +128,7 @@ public class FlowTests : GameTest
 	public void CheatButtonsInTheGameAddExpAndStartFeverAfterTheSceneStartFade()
 	{
 		Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
-		ui = StartGame();
+		StartGame();
 		Assert.True(UIFramework.Instance.bgAlphaSceneStart.activeSelf);
 		Host.ClickButton("++Gold");
 		Host.Frame();
@@ -164,7 +152,7 @@ public class FlowTests : GameTest
 	[InlineData(23, false)]
 	public void DailyRewardPopsUpAfter24HoursAndClosingItAddsTheReward(int hoursAgo, bool shown)
 	{
-		ui = StartGame(() => PData.dailyReward = DateTime.Now.AddHours(-hoursAgo));
+		StartGame(() => PData.dailyReward = DateTime.Now.AddHours(-hoursAgo));
 		Assert.Equal(shown, ui.main_GoPuDaily.activeSelf);
 		if (!shown)
 			return;
@@ -180,7 +168,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void PrologOnFirstStartStepsWithNextAndClearsAtItsEnd()
 	{
-		ui = StartGame(() => PDataBase.isClearProlog = false);
+		StartGame(() => PDataBase.isClearProlog = false);
 		Assert.Equal(Panel.dialog, ui.curPanel);
 		Host.Frame(2);
 		Assert.Equal("Welcome to the studio! Let's find your look.", ui.dialog_LblLine.text);
@@ -194,7 +182,7 @@ public class FlowTests : GameTest
 		Host.Advance(1.2f);
 		Assert.True(PDataBase.isClearProlog);
 		Assert.Equal(Panel.main, ui.curPanel);
-		Assert.False(Open(Panel.dialog));
+		Assert.False(PanelOpen(Panel.dialog));
 	}
 
 	// the mid dialog after a level-up, then the review prompt (levels 1 and 4) or the final panel (level 5).
@@ -203,7 +191,7 @@ public class FlowTests : GameTest
 	[InlineData(4, "MidDialog4", Panel.final, false)]
 	public void MidDialogFollowsEachLevelUp(int level, string dialog, Panel after, bool reviewPrompt)
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = level;
 			foreach (GameData.CardData card in PData.cardData) card.idx = 0;
@@ -220,7 +208,7 @@ public class FlowTests : GameTest
 		Assert.Equal(Line(dialog), ui.dialog_LblLine.text);
 		Click("skip");
 		Host.Advance(1.2f);
-		Assert.False(Open(Panel.dialog));
+		Assert.False(PanelOpen(Panel.dialog));
 		Assert.Equal(after, ui.curPanel);
 		Assert.Equal(reviewPrompt, PopupText == Localization.Get("text67"));
 	}
@@ -228,7 +216,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void FinalOpensLevel6ForGoldThenStopLevelsUpAndTheEndingStartsANewGame()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = 5;
 			PData.itemData[3].Exp = Constants.lvTitleExp[1];
@@ -282,7 +270,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void EndingAlbumSellsLockedEndingsOnceThreeAreUnlockedAndReplaysThem()
 	{
-		ui = StartGame(() => PDataBase.asset[0].Value = Constants.EndingPrice, "엔딩도감");
+		StartGame(() => PDataBase.asset[0].Value = Constants.EndingPrice, "엔딩도감");
 		Host.Frame();
 		Assert.Equal(Panel.ending, ui.curPanel);
 		Assert.Equal(Constants.EndingCount, ui.ending_GoGrid.transform.childCount);
@@ -325,7 +313,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void GalleryBrowsesFinishedLinesAndHistoryShowsALinesSixLooksWithLocks()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.beautyLine = 2;
 			PData.galleryData[0].charSetData[4].finalType = (int)Constants.FinalType.존예보스;
@@ -366,7 +354,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void TutorialShowsUntilCleared()
 	{
-		ui = StartGame(() => PDataBase.isClearTutorial[(int)Constants.Tutorial.room] = false);
+		StartGame(() => PDataBase.isClearTutorial[(int)Constants.Tutorial.room] = false);
 		Click("room");
 		Assert.Equal(Panel.tutorial, ui.curPanel);
 		Assert.True(ui.tutorial_GoType[1].activeSelf);
@@ -380,14 +368,14 @@ public class FlowTests : GameTest
 		Click("goBack");
 		Click("room");
 		Assert.Equal(Panel.room, ui.curPanel);
-		Assert.False(Open(Panel.tutorial));
+		Assert.False(PanelOpen(Panel.tutorial));
 	}
 
 	// after a skipped prolog the pages show without the banner; game start shows it.
 	[Fact]
 	public void TutorialPagesSlideAndGameStartShowsTheBanner()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PDataBase.isClearProlog = false;
 			PDataBase.isClearTutorial[0] = false;
@@ -412,7 +400,7 @@ public class FlowTests : GameTest
 	[InlineData(false)]
 	public void GoldPopupShowsGoldClearedEventsAndFreeButtonsWhenTheAdPluginIsUsed(bool adPluginUsed)
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PDataBase.asset[0].Value = 12345;
 			PDataBase.isClearAssetEvent[3] = true;
@@ -445,7 +433,7 @@ public class FlowTests : GameTest
 	[InlineData("시작하기", "pdAsset", Panel.assetChgPu)]
 	public void BackKeyLeavesMainGalleryAndEndingForTheIntroAndClosesPopups(string startButton, string openButton, Panel panel)
 	{
-		ui = StartGame(null, startButton);
+		StartGame(null, startButton);
 		if (openButton != null) Click(openButton);
 		Assert.Equal(panel, ui.curPanel);
 
@@ -457,7 +445,7 @@ public class FlowTests : GameTest
 			return;
 		}
 		Assert.Equal(Panel.main, ui.curPanel);
-		Assert.False(Open(panel));
+		Assert.False(PanelOpen(panel));
 		Assert.Equal(new[] { "intro", "ingame" }, Host.LoadedScenes);
 	}
 
@@ -465,7 +453,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void CharacterShowsTheSavedLookFromLevel2AndTheFailureHair()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = 5;
 			PData.charSetData.hair = new[] { "hair0", "hair1", "hair2" };
@@ -493,7 +481,7 @@ public class FlowTests : GameTest
 	[Fact]
 	public void CharacterWandersAndWalksToATappedItemThenPicksItUp()
 	{
-		ui = StartGame();
+		StartGame();
 		UI_Char character = ui.main_char;
 		TweenPosition mover = character.character.GetComponent<TweenPosition>();
 		Assert.Equal("c_b0", character.body[0].spriteName);

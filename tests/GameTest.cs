@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string dataDir;
 	protected readonly List<string> logs = new List<string>();
+	protected UI_Ingame ui;
 
 	protected GameTest()
 	{
@@ -82,7 +83,23 @@ public abstract class GameTest : IDisposable
 		Scenes.Click(UnityEngine.Object.FindObjectOfType<UI_Intro>(), startButton);
 		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_Ingame>() != null, 10f));
 		Host.Frame();
-		return UnityEngine.Object.FindObjectOfType<UI_Ingame>();
+		return ui = UnityEngine.Object.FindObjectOfType<UI_Ingame>();
+	}
+
+	protected bool PanelOpen(UI_Ingame.Panel panel)
+	{
+		return ui.goPanel.transform.Find("Panel_" + panel).gameObject.activeSelf;
+	}
+
+	protected static int Gold
+	{
+		get { return PDataBase.asset[0].Value; }
+	}
+
+	/// <summary>The shared popup's text while it is shown, else null.</summary>
+	protected static string PopupText
+	{
+		get { return FenbeNia.UIFramework.Instance.popup.activeSelf ? FenbeNia.UIFramework.Instance.label.GetComponent<UILabel>().text : null; }
 	}
 
 	public virtual void Dispose()

@@ -27,11 +27,6 @@ public class ModelTests : GameTest
 		BootWith(encrypted);
 	}
 
-	static int Gold
-	{
-		get { return PDataBase.asset[0].Value; }
-	}
-
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]

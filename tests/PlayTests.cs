@@ -11,24 +11,15 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class PlayTests : GameTest
 {
-	UI_Ingame ui;
-
-	/// <summary>Boots to the intro, lets prepare change the loaded save, then presses a start button.</summary>
 	void AssertNoErrors()
 	{
 		Assert.DoesNotContain(logs, line => line.StartsWith("Exception") || line.StartsWith("Error"));
-	}
-
-	bool PanelOpen(UI_Ingame.Panel panel)
-	{
-		return ui.goPanel.transform.Find("Panel_" + panel).gameObject.activeSelf;
 	}
 
 	UI_Char Character => Object.FindObjectOfType<UI_Char>();
 
 	GameObject Item(int tab, int index = 0) => ui.main_tabs[tab].transform.GetChild(index).Find("item").gameObject;
 
-	string PopupText => UIFramework.Instance.popup.activeSelf ? UIFramework.Instance.label.GetComponent<UILabel>().text : null;
 
 	[Fact]
 	public void PermissionScreenOpensTermsAsksPermissionAndGoesToTheIntro()
@@ -74,7 +65,7 @@ public class PlayTests : GameTest
 	[InlineData("엔딩도감", 2, UI_Ingame.Panel.ending)]
 	public void IntroStartButtonsOpenTheInGamePanel(string button, int startType, UI_Ingame.Panel panel)
 	{
-		ui = StartGame(null, button);
+		StartGame(null, button);
 		Host.Frame(3);
 
 		Assert.Equal(startType, UI_Ingame.startType);
@@ -105,7 +96,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void TappingAnItemWalksTheCharacterThereAndCollectsIt()
 	{
-		ui = StartGame();
+		StartGame();
 		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount == Constants.ItemMaxCnt, 5f));
 		int bp = XMLTableManager.Instance.itemTable[0].BP;
 		GameObject item = Item(0);
@@ -128,7 +119,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void DraggingOverItemsCollectsEachInTurn()
 	{
-		ui = StartGame();
+		StartGame();
 		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount == Constants.ItemMaxCnt, 5f));
 
 		ui.SendMessage("OnDragOver", Item(0, 0));
@@ -143,7 +134,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void TabsSwitchTheItemsShownAndTheRewardTabIsLockedBelowLevelFive()
 	{
-		ui = StartGame();
+		StartGame();
 		Scenes.Click(ui, "tab1");
 		Assert.Equal(1, ui.curTab);
 		Assert.Equal(new[] { false, true, false, false }, ui.main_tabs.Select(tab => tab.activeSelf));
@@ -177,7 +168,7 @@ public class PlayTests : GameTest
 	[InlineData("pdAsset", UI_Ingame.Panel.assetChgPu)]
 	public void GlobalButtonsWaitWhileTheCharacterWalks(string button, UI_Ingame.Panel panel)
 	{
-		ui = StartGame();
+		StartGame();
 		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount > 0, 2f));
 		ui.SendMessage("OnClick", Item(0));
 		Assert.True(Host.RunUntil(() => Character.state == UI_Char.State.Move, 1f));
@@ -194,7 +185,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void FullBarOpensTheCardPopupAndThreeCardsMakeReady()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.itemData[0].Exp = 20;
 			PData.itemData[0].Count = 1;
@@ -231,7 +222,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void OneCardOfThreeShowsReadyWithoutTheButton()
 	{
-		ui = StartGame(() => PData.itemData[0].Exp = 30);
+		StartGame(() => PData.itemData[0].Exp = 30);
 		Assert.Equal(UI_Ingame.Panel.cardPu, ui.curPanel);
 		Scenes.Click(ui, "card1");
 		Scenes.Click(ui, "checkRoom");
@@ -246,7 +237,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void StyleUpInTheRoomLevelsUpAndLeadsToTheMidDialog()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = 1;
 			for (int tab = 0; tab < 3; tab++)
@@ -288,7 +279,7 @@ public class PlayTests : GameTest
 	[InlineData(4)]
 	public void UpgradeAsksForGoldThenPaysRaisesTheLevelAndSaves(int index)
 	{
-		ui = StartGame();
+		StartGame();
 		int price = index < 3 ? XMLTableManager.Instance.itemTable[1].Price
 			: int.Parse((index == 3 ? Constants.itemRegenTable : Constants.appleTable)[1][1]);
 		Func<int> level = () => index < 3 ? PData.itemData[index].Lv : index == 3 ? PData.ItemRegenLv : PData.AppleLv;
@@ -320,7 +311,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void UpgradeButtonsStopAtTheLastRow()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.ItemRegenLv = Constants.itemRegenTable.Length - 1;
 			PData.AppleLv = Constants.appleTable.Length - 1;
@@ -347,7 +338,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void AppleCountsDownIsBoughtForGoldAndUsedOnTheCurrentTab()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = 1;
 			PData.appleTimer = 5;
@@ -390,7 +381,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void AppleFailureGivesTheSmallRewardAndCancelResetsTheTimer()
 	{
-		ui = StartGame(() =>
+		StartGame(() =>
 		{
 			PData.Lv = 1;
 			PData.appleTimer = 0;
