@@ -2627,6 +2627,7 @@ public class UI_Ingame : MonoBehaviour
                 {
                     if (toggleAD == false)
                     {
+                        Main_OpenPuFever();
                     }
                 }
             }

@@ -68,7 +68,7 @@ public class UI_Item : MonoBehaviour
         item.Count = Math.Max(item.Count - 1, 0);
 
         UI_Ingame ui = FindObjectOfType<UI_Ingame>();
-        if (ui != null)
+        if (ui != null && ui.curPanel != UI_Ingame.Panel.cardPu)
         {
             ui.Main_UpdateInfo();
         }

@@ -188,15 +188,18 @@ public class PlayTests : GameTest
 		StartGame(() =>
 		{
 			PData.itemData[0].Exp = 20;
-			PData.itemData[0].Count = 1;
+			PData.itemData[0].Count = 3;
 			PData.cardData[1].idx = 0;
 			PData.cardData[2].idx = 0;
 		});
-		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount == 1, 2f));
+		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount == 3, 2f));
 		Assert.False(ui.main_GoReady.activeSelf);
 
-		ui.SendMessage("OnClick", Item(0));
-		Assert.True(Host.RunUntil(() => ui.curPanel == UI_Ingame.Panel.cardPu, 3f));
+		// The first item fills the bar; the two after it are collected under the open card popup.
+		for (int i = 0; i < 3; i++)
+			ui.SendMessage("OnClick", Item(0, i));
+		Assert.True(Host.RunUntil(() => PData.itemData[0].Count == 0 && Character.state != UI_Char.State.Move, 5f));
+		Assert.Equal(UI_Ingame.Panel.cardPu, ui.curPanel);
 		var cards = ui.cardPu_Grid.GetChildList();
 		Assert.Equal(new[] { false, true, false }, cards.Select(card => card.gameObject.activeSelf));
 		Assert.Equal(XMLTableManager.Instance.hairCardTable[0].Name[0], cards[1].GetComponent<UI_Card>().lblName.text);
@@ -216,6 +219,9 @@ public class PlayTests : GameTest
 		Assert.True(ui.main_GoReady.GetComponent<Collider>().enabled);
 		Assert.Equal(Localization.Get("text16"), ui.main_LblReady.text);
 		Assert.Same(ui.main_TxReadyRes[1], ui.main_TxReady.mainTexture);
+		Assert.False(PanelOpen(UI_Ingame.Panel.cardPu));
+		Scenes.Click(ui, "upgrade");
+		Assert.Equal(UI_Ingame.Panel.upgradePu, ui.curPanel);
 		AssertNoErrors();
 	}
 
