@@ -212,13 +212,14 @@ public partial class UIManager : UIManagerBase<UIManager>
 	}
 	/// <summary>
 	/// Waits a tenth of a second after the video closes before restoring music and restarting the
-	/// fever timer; this assumes a UI_Ingame is present.
+	/// fever timer when a UI_Ingame is present.
 	/// </summary>
 	IEnumerator _BecomeVideoAdsFinished() {
 		yield return new WaitForSeconds(0.1f);
 		print("BecomeVideoAdsFinished");
 		SetMusic(true);
-		StartCoroutine(FindObjectOfType<UI_Ingame>().Main_FeverTimer());
+		if(FindObjectOfType<UI_Ingame>())
+			StartCoroutine(FindObjectOfType<UI_Ingame>().Main_FeverTimer());
 	}
 
 	void OnPurchaseSucceed(BecomeInappManager.Product product) {

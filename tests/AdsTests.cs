@@ -145,8 +145,13 @@ public class AdsTests : GameTest
 	{
 		StartGame();
 		Host.Advance(1f); // the tab fills with items, one a frame
+		// Every Constants.ADCnt-th counted tap offers the video through the fever popup.
+		ui.main_ADCnt = Constants.ADCnt - 1;
+		GameObject item = ui.main_tabs[ui.curTab].transform.GetChild(0).Find("item").gameObject;
+		ui.SendMessage("OnClick", item);
+		Assert.True(ui.main_GoPuFever.activeSelf);
+		Assert.True(Host.RunUntil(() => item == null, 3f));
 		int items = ui.main_tabs[ui.curTab].transform.childCount;
-		ui.Main_OpenPuFever();
 		Scenes.Click(ui, "feverClose");
 		Assert.False(ui.main_GoPuFever.activeSelf);
 		Assert.Equal(new[] { "rewardedVideo" }, Advertisement.Shown);
@@ -166,6 +171,16 @@ public class AdsTests : GameTest
 		Assert.Equal("playbgm_stage0_3", AudioController.CurrentMusicID);
 		Assert.All(ui.main_GoFeverAni, go => Assert.False(go.activeSelf));
 		Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void VideoFromTheIntroGoldPopupBringsMusicBack()
+	{
+		BootToIntro();
+		Click("free2");
+		Host.Advance(0.2f);
+		Assert.True(AudioController.IsMusicEnabled());
+		Assert.DoesNotContain(logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 	}
 
 	[Fact]

@@ -96,6 +96,10 @@ public class FrameworkTests : GameTest
 		Timer daily = new Timer("daily", DateTime.Now.AddHours(1).AddMinutes(5).AddSeconds(30));
 		Assert.Contains(daily.RemainingTimeMS, new[] { "05:29", "05:30" });
 		Assert.Equal(1, daily.RemainingTimeDHMS.Hours);
+		// Progress counts whole days too.
+		Timer days = new Timer("days", DateTime.Now.AddDays(2).AddHours(3));
+		Assert.InRange(days.ProgressValue(), 0.99, 1.0);
+		Assert.InRange(days.ProgressValue(true), 0.0, 0.01);
 
 		Timer past = new Timer(2, DateTime.Now.AddSeconds(-5));
 		Assert.True(past.IsTimeOver());

@@ -119,10 +119,10 @@ namespace FenbeNia
             // A setTimeSec of 0 gives NaN or infinity, not an exception.
             if (reverse)
             {
-                return (setTimeSec - RemainingTimeHMS.TotalSeconds) / setTimeSec;
+                return (setTimeSec - RemainingTimeDHMS.TotalSeconds) / setTimeSec;
             }
             else {
-                return RemainingTimeHMS.TotalSeconds / setTimeSec;
+                return RemainingTimeDHMS.TotalSeconds / setTimeSec;
             }
         }
     }
