@@ -91,12 +91,12 @@ public class AdpopcornHandler : MonoBehaviour
         {
             return;
         }
-        oldRewardKey = rewardkey;
 
-        // The reward is confirmed only when points are above zero and a listener received them.
-        // The key is already recorded by this point.
+        // The reward is confirmed, and its key recorded, only when points are above zero and a
+        // listener received them.
         if (point > 0 && BecomeOfferwallAds.Instance.GivePointForUser(point))
         {
+            oldRewardKey = rewardkey;
             BecomeOfferwallAds.Instance.SendRetention("Adpopcorn");
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Adpopcorn.didGiveRewardItem(cv, rewardkey);
         }

@@ -55,8 +55,8 @@ public class BecomeOfferwallAds : MonoBehaviour
 
     IEnumerator Start()
     {
-        // The handlers are created after this one-second delay. Calling ShowPopup or
-        // ShowOfferwall* before then throws NullReferenceException.
+        // The handlers are created after this one-second delay. ShowPopup and ShowOfferwall*
+        // do nothing before then.
         yield return new WaitForSeconds(1.0f);
 
         string userId = getUserId();
@@ -71,7 +71,7 @@ public class BecomeOfferwallAds : MonoBehaviour
 
     public void ShowPopup(string popupKey)
     {
-        _adpopcornHandler.ShowPopup(popupKey);
+        if (_adpopcornHandler != null) _adpopcornHandler.ShowPopup(popupKey);
     }
 
     public void ShowOfferwall1()
@@ -118,7 +118,7 @@ public class BecomeOfferwallAds : MonoBehaviour
 
     public void ShowOfferwallAdpopcorn()
     {
-        _adpopcornHandler.ShowOfferwall();
+        if (_adpopcornHandler != null) _adpopcornHandler.ShowOfferwall();
     }
 
     public void ShowOfferwallNas()
@@ -127,7 +127,7 @@ public class BecomeOfferwallAds : MonoBehaviour
 
     public void ShowOfferwallTapjoy()
     {
-        _tapjoyHandler.ShowOfferwall();
+        if (_tapjoyHandler != null) _tapjoyHandler.ShowOfferwall();
     }
 
 

@@ -15,7 +15,7 @@ public class BecomeSettings : MonoBehaviour
             {
                 return BecomeAOSSettings.Instance;
             }
-            return BecomeAOSSettings.Instance;
+            return BecomeIOSSettings.Instance;
         }
     }
 }

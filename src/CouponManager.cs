@@ -95,14 +95,11 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>{
             {
                 //NUC: 해당 유저에게 사용할 수 있는 쿠폰 번호가 없습니다.
                 case "NUC":
-                    CouponCheckSuccess = true;
-                    CouponServerData rewardData = new CouponServerData(json);
-                    useCoupon(code, rewardData);
                     break;
                 //CTBU: useCoupon을 실행해야 합니다.
                 case "CTBU":
                     CouponCheckSuccess = true;
-                    rewardData = new CouponServerData(json);
+                    CouponServerData rewardData = new CouponServerData(json);
                     useCoupon(code, rewardData);
                     break;
             }
@@ -149,6 +146,7 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>{
         else
         {
             Debug.LogError("CouponManager useCoupon. rewardData.data is null");
+            if (OnFailed != null) OnFailed("ConnectionError", "통신 중 오류가 발생했습니다.");
         }
     }
 

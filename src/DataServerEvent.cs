@@ -17,9 +17,9 @@ public class DataServerEvent{
         evtStartTime = json["evtStartTime"].str;
         evtEndTime = json["evtEndTime"].str;
         appId = json["appId"].str;
-        var rewards = json["compList"].list;
-        compList = new Reward[rewards.Count];
-        for (int i = 0; i < rewards.Count; i++)
+        var rewards = (json["compList"] == null) ? null : json["compList"].list;
+        compList = new Reward[(rewards == null) ? 0 : rewards.Count];
+        for (int i = 0; i < compList.Length; i++)
         {
             compList[i] = new Reward();
             compList[i].Parse(rewards[i]);

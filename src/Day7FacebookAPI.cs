@@ -113,6 +113,8 @@ public class Day7FacebookAPI : MonoBehaviour
 		
 		//웹으로 이동했음을 표시
 		apiOpenUrlFlag = true;
+		getLikeEndFlag = confLikeEndFlag = false;
+		getRetryCount = confRetryCount = 0;
 
 		//페이지이동 명령은 전형적인 규칙성을 갖는다.
 		//URL = ㄹ기본 URL + 페이지 URL + 인증키 + 언어
@@ -199,13 +201,6 @@ public class Day7FacebookAPI : MonoBehaviour
 					//getLikeEndFlag 값을 true로 바꾸면 다른 함수에서 처리가 다르다
 					getLikeEndFlag = true;
 
-					//콜백을 등록했는지 확인
-					if(OnReward != null)
-					{
-						//콜백 실행
-						OnReward();
-					}
-					
 					//리워드 완료 되었다고 보상지급 API 요청
 					//보상지급 후 좋아요 완료 화면을 보여줌
 					StartCoroutine(FacebookConfLike());
@@ -310,6 +305,13 @@ public class Day7FacebookAPI : MonoBehaviour
 			case "310000":
 				//리워드 지급 처리 완료
 				confLikeEndFlag = true;
+
+				//콜백을 등록했는지 확인
+				if(OnReward != null)
+				{
+					//콜백 실행
+					OnReward();
+				}
 
 				//다음 실행에 영향을 주지 않게 초기화
 				apiAuthKey = string.Empty;

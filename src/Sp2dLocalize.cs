@@ -10,11 +10,14 @@ public class Sp2dLocalize : MonoBehaviour {
         // UITexture takes precedence when both components are present.
         if (GetComponent<UITexture>())
         {
-            GetComponent<UITexture>().mainTexture = GetTexture(GetComponent<UITexture>().mainTexture.name);
+            // A language without the asset keeps the original image.
+            Texture texture = GetTexture(GetComponent<UITexture>().mainTexture.name);
+            if (texture != null) GetComponent<UITexture>().mainTexture = texture;
         }
         else if (GetComponent<UI2DSprite>())
         {
-            GetComponent<UI2DSprite>().sprite2D = GetSp2D(GetComponent<UI2DSprite>().mainTexture.name);
+            Sprite sprite = GetSp2D(GetComponent<UI2DSprite>().mainTexture.name);
+            if (sprite != null) GetComponent<UI2DSprite>().sprite2D = sprite;
 
             // Keeps the button's normal state showing the localized sprite.
             if (GetComponent<UIButton>())

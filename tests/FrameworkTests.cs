@@ -106,7 +106,7 @@ public class FrameworkTests : GameTest
 		Assert.Equal("00:00", past.RemainingTimeMS);
 		Assert.InRange(past.setTimeSec, -6, -4);
 
-		double now = DateTime.Now.Ticks * 1.0e-7;
+		double now = DateTime.UtcNow.Ticks * 1.0e-7;
 		Assert.InRange(SystemTime.time, now - 1, now + 1);
 		double sinceLaunch = SystemTime.timeSinceLaunch;
 		System.Threading.Thread.Sleep(20);
