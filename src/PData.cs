@@ -63,7 +63,7 @@ public partial class PData : PDataBase {
 						);
 
 		beautyLine = 0;
-		// One slot per beautyLine, which NewGame raises by one, so beautyLine must stay below 100.
+		// One slot per beautyLine, which NewGame raises by one, adding a slot once it passes these.
 		galleryData = new GameData.GalleryData[100];
 		// Indexed by ending number minus 1.
 		endingData = new GameData.EndingData[50];
@@ -109,6 +109,7 @@ public partial class PData : PDataBase {
 		ResetAppleTimer ();
 
 		beautyLine++;
+		if (beautyLine >= galleryData.Length) galleryData = galleryData.Concat (new [] { new GameData.GalleryData (beautyLine) }).ToArray ();
 		PDataBase.isClearProlog = false;
 	}
 

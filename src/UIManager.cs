@@ -330,8 +330,8 @@ public partial class UIManager : UIManagerBase<UIManager>
 		AndroidJavaClass classUri = new AndroidJavaClass ("android.net.Uri");//URI 클래스를 찾아 핸드폰 유저라는 껍데기를 씌운다.
 		// The media scanner is pointed at this path so the gallery lists the new file without a
 		// reboot.
-		AndroidJavaObject objIntent2 = new AndroidJavaObject ("java.io.File", "file://storage/emulated/0/DCIM/Camera/"+fileName);//저장한 파일위치와 파일이름을 지정한다.
-		AndroidJavaObject objIntent = new AndroidJavaObject ("android.content.Intent", "android.intent.ACTION_MEDIA_SCANNER_SCAN_FILE", classUri.CallStatic<AndroidJavaObject> ("fromFile", objIntent2));//접근할 파일을 지정한다.
+		AndroidJavaObject objIntent2 = new AndroidJavaObject ("java.io.File", "/storage/emulated/0/DCIM/Camera/"+fileName);//저장한 파일위치와 파일이름을 지정한다.
+		AndroidJavaObject objIntent = new AndroidJavaObject ("android.content.Intent", "android.intent.action.MEDIA_SCANNER_SCAN_FILE", classUri.CallStatic<AndroidJavaObject> ("fromFile", objIntent2));//접근할 파일을 지정한다.
 		objActivity.Call ("sendBroadcast", objIntent);//안드로이드 미디어에 알린다.
 		print("/storage/emulated/0/DCIM/Camera/"+fileName);
 

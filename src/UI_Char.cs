@@ -299,7 +299,7 @@ public class UI_Char : MonoBehaviour {
             FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
             yield return new WaitForSeconds(stepTime / 2f);
 
-            body[1].transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            body[1].transform.localRotation = Quaternion.identity;
             FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
             yield return new WaitForSeconds(stepTime / 2f);
         }
@@ -311,7 +311,7 @@ public class UI_Char : MonoBehaviour {
         _AutoMove(ref autoMoveDirX, ref autoMoveDirY);
         yield return new WaitForSeconds(idleTime);
 
-        body[1].transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        body[1].transform.localRotation = Quaternion.identity;
         FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
         _AutoMove(ref autoMoveDirX, ref autoMoveDirY);
         yield return new WaitForSeconds(idleTime);
@@ -346,7 +346,7 @@ public class UI_Char : MonoBehaviour {
             // leaves the remaining queue unprocessed.
             if (!go) yield break;
 			character.GetComponent<TweenPosition>().enabled = false;
-			character.GetComponent<TweenPosition>().from = new Vector2(transform.localPosition.x, transform.localPosition.y);
+			character.GetComponent<TweenPosition>().from = new Vector2(character.transform.localPosition.x, character.transform.localPosition.y);
             // The target sits 60 units right of the item and 30 units above it, but the y is
             // clamped to -200 when the item is at or below -200, keeping the character off the
             // bottom edge.

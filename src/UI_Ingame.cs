@@ -140,6 +140,7 @@ public class UI_Ingame : MonoBehaviour
     public int main_feverCnt;
     public bool main_isFever;
     bool toggleAD;
+    bool main_isAddItemFinal;
     public int main_ADCnt;
     public UI_Char main_char;
     public GameObject panelSpring;
@@ -3033,7 +3034,9 @@ public class UI_Ingame : MonoBehaviour
         Main_UpdateInfo();
         UpdateHUD();
         main_GoStop.SetActive(true);
-        StartCoroutine(Main_AddItem(3));
+        // The reward tab's coroutine is started once; a second call would rebuild its items again.
+        if (!main_isAddItemFinal) StartCoroutine(Main_AddItem(3));
+        main_isAddItemFinal = true;
         SetActiveCurTabItem();
         if (PData.Lv >= 6)
         {

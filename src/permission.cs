@@ -19,10 +19,10 @@ public class permission : MonoBehaviour {
                 url = "http://admin.terms-host.example/provision/provision.php?lang=jp";
                 break;
             case "ChineseSimplified":
-                url = "http://admin.terms-host.example/provision/provision.php?lang=ko";
+                url = "http://admin.terms-host.example/provision/provision.php?lang=en";
                 break;
             case "ChineseTraditional":
-                url = "http://admin.terms-host.example/provision/provision.php?lang=ko";
+                url = "http://admin.terms-host.example/provision/provision.php?lang=en";
                 break;
             default:
                 url = "http://admin.terms-host.example/provision/provision.php?lang=en";

@@ -220,6 +220,7 @@ public class FlowTests : GameTest
 		{
 			PData.Lv = 5;
 			PData.itemData[3].Exp = Constants.lvTitleExp[1];
+			PData.itemData[3].Create();
 			PDataBase.asset[0].Value = Constants.OpenLv6Price + 100;
 		});
 		Assert.Equal(Panel.final, ui.curPanel);
@@ -240,6 +241,9 @@ public class FlowTests : GameTest
 
 		Click("closeLv6Pu");
 		Assert.Equal(Panel.main, ui.curPanel);
+		// The saved reward-tab item stands once, not again for the second start of the tab.
+		Host.Frame(3);
+		Assert.Equal(1, ui.main_tabs[3].transform.childCount);
 		Click("stop");
 		Assert.True(ui.main_GoPuStop.activeSelf);
 		Click("goLvupPu");
@@ -494,12 +498,16 @@ public class FlowTests : GameTest
 		Assert.True(Host.RunUntil(() => ui.main_tabs[0].transform.childCount > 0, 5f));
 		GameObject item = ui.main_tabs[0].transform.GetChild(0).gameObject;
 		item.transform.localPosition = new Vector3(100f, -250f, 0f);
+		// Wandered away from the panel's middle.
+		character.character.transform.localPosition = mover.to = new Vector3(200f, 100f, 0f);
 		ui.SendMessage("OnClick", item.transform.Find("item").gameObject);
 		Assert.Equal(UI_Char.State.Move, character.state);
 
-		// The walk ends beside the item, kept off the bottom edge.
+		// The walk starts where the character stands and ends beside the item, kept off the
+		// bottom edge.
 		Assert.True(Host.RunUntil(() => mover.to.x == 160f, 2f));
 		Assert.Equal(-200f, mover.to.y);
+		Assert.InRange(Vector3.Distance(mover.from, new Vector3(200f, 100f, 0f)), 0f, 30f);
 		Assert.True(Host.RunUntil(() => character.transform.Find("particleGetItem0(Clone)") != null, 2f));
 		Assert.True(character.getItemHairAni.activeSelf);
 		Assert.Equal("d_f_basic_3", character.face[0].spriteName);

@@ -69,6 +69,11 @@ public class FrameworkTests : GameTest
 		Host.Advance(0.6f);
 		Assert.Equal(100f, badge.transform.localPosition.x);
 
+		Animation animation = badge.AddComponent<Animation>();
+		Prisalin.AnimationPlay(badge, "open", true);
+		Assert.True(animation.IsPlaying("open"));
+		Assert.Equal(-1f, animation["open"].speed);
+
 		Assert.False(Prisalin.IsDebugBuild(false));
 		Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
 		try

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Xml.Serialization;
 using FenbeNia;
 using GameData;
@@ -90,6 +91,10 @@ public class ModelTests : GameTest
 				Assert.Equal(2, rows.Length);
 				Assert.Null(rows[0].code);
 			}
+			// A later load, here the asynchronous one, fills the manager's table from the template.
+			tables.LoadAsync(tables.adjustCodeTable, "AdjustCodeTable");
+			Assert.True(Host.RunUntil(() => tables.adjustCodeTable != null, 2f));
+			Assert.Equal(2, tables.adjustCodeTable.Length);
 		}
 		finally
 		{
@@ -160,6 +165,44 @@ public class ModelTests : GameTest
 		Assert.Equal("e_s2_00", PData.galleryData[0].charSetData[0].style[2]);
 		Assert.Equal("f_h5_10", PData.galleryData[0].charSetData[3].hair[2]);
 		Assert.Null(PData.endingData[0]);
+	}
+
+	[Fact]
+	public void TheBackupFileKeepsItsGraphThroughTheGamesSavesAndLoadsIt()
+	{
+		Boot();
+		StorageManager storage = StorageManager.Instance;
+		storage.saveBackupFile = true;
+		PData.Lv = 2;
+		PropertyInfo[] properties = typeof(PData).GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+		object[,] graph = new object[properties.Length, 2];
+		for (int i = 0; i < properties.Length; i++)
+		{
+			graph[i, 0] = properties[i].Name;
+			graph[i, 1] = properties[i].GetValue(null, null);
+		}
+		Assert.True(storage.SaveFile(graph));
+		PData.Lv = 0;
+
+		// The game's own saves hand no graph.
+		PData.Upgrade(0);
+		Host.Advance(1f);
+
+		Assert.True(storage.Load());
+		Assert.Equal(2, PData.Lv);
+	}
+
+	[Fact]
+	public void ANewGamePastTheHundredthLineGetsItsOwnGallerySlot()
+	{
+		Boot();
+		PData.beautyLine = 99;
+		PData.NewGame();
+		StyleUp(0, 0, 0);
+		StyleUp(1, 2, 0);
+		Assert.Equal(100, PData.beautyLine);
+		Assert.Equal("e_s2_00", PData.galleryData[100].charSetData[0].style[2]);
+		Assert.Null(PData.galleryData[99].charSetData[0].style[2]);
 	}
 
 	[Theory]

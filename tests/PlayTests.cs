@@ -41,8 +41,8 @@ public class PlayTests : GameTest
 	[Theory]
 	[InlineData("Korean", "ko")]
 	[InlineData("Japanese", "jp")]
-	[InlineData("ChineseSimplified", "ko")]
-	[InlineData("ChineseTraditional", "ko")]
+	[InlineData("ChineseSimplified", "en")]
+	[InlineData("ChineseTraditional", "en")]
 	[InlineData("French", "en")]
 	public void TermsPageFollowsTheLanguage(string language, string code)
 	{

@@ -232,7 +232,7 @@ namespace FenbeNia
                 // Restores forward speed after an earlier reverse call.
                 go.GetComponent<Animation>()[aniName].speed = 1f;
             }
-            go.GetComponent<Animation>().Play();
+            go.GetComponent<Animation>().Play(aniName);
         }
 
         public static void AnimationReset(GameObject go)

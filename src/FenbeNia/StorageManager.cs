@@ -185,10 +185,13 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 
 		try
 		{ 
+			// Without a graph, or when serializing fails, the file keeps what it holds.
+			MemoryStream serializationStream = (graph != null) ? SerializePlayerData(graph) : null;
+			if (serializationStream == null) return false;
+
 			FileStream file = File.Open(filePath, FileMode.Create);
 			
-			if (graph != null)
-				SerializePlayerData(graph).WriteTo(file);
+			serializationStream.WriteTo(file);
 			
 			file.Close();
 
@@ -223,6 +226,8 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 			else { 
 				
 				SetPlayerProperty<PDataBase>(file);
+				// The file holds one graph, as both keys do in the player prefs: read it again.
+				file.Position = 0;
 				isLoaded = SetPlayerProperty<PData>(file);
 			}
 

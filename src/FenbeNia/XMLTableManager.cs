@@ -94,9 +94,8 @@ namespace FenbeNia
 
 		public static void Create<T>(string s = null) where T : new() {
 			string path = "./Assets/Resources/localization/"+Localization.language+"/xml/";
-			// Strips "XMLTable." from the type name; a non-null suffix is appended to form the
-			// file name.
-			string typeName = typeof(T).ToString().Remove(0, tableNamespace.Length + 1) + (s == null ? string.Empty : s);
+			// Strips "XMLTable." from the type name; a given name replaces it, as in Load.
+			string typeName = (s == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : s;
 			System.Xml.Serialization.XmlSerializer serializer = null;  
             System.IO.FileStream fs = null;
 			
@@ -122,7 +121,7 @@ namespace FenbeNia
 		}
 
 		public static T[] Load<T>(string s = null) where T : new() {
-			// Unlike Create, a given name replaces the type name instead of being appended.
+			// A given name replaces the type name.
 			string typeName = (s == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : s;
             XmlSerializer serializer = null;
             UnityEngine.TextAsset ta = UnityEngine.Resources.Load("localization/" + Localization.language + "/xml/" + typeName) as UnityEngine.TextAsset;
@@ -162,8 +161,9 @@ namespace FenbeNia
 
 			UnityEngine.Debug.Log("[ PrinoTo F/W Log ] " + System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType + " " + System.Reflection.MethodInfo.GetCurrentMethod().Name + " : " + fileName + ".xml");
 
-			// Assigns only the local parameter; the caller's array is not replaced.
-			table = data;
+			// The parameter is a copy of the caller's reference: fill this manager's table of that type.
+			foreach (FieldInfo field in GetType().GetFields())
+				if (field.FieldType == typeof(T[])) field.SetValue(this, data);
 		}
 	}
 }

@@ -68,9 +68,23 @@ namespace UnityEngine
             }
         }
 
+        string playing;
+
         public bool Play()
         {
+            playing = defaultClip.name;
             return true;
+        }
+
+        public bool Play(string animation)
+        {
+            playing = animation;
+            return true;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return playing == name;
         }
 
         public void Rewind()
@@ -83,6 +97,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            playing = null;
         }
     }
 }
