@@ -5,8 +5,8 @@ public class BC21ADLibSample : MonoBehaviour
     /// <summary>
     /// Cached once so repeated requests reuse the same close callback.
     /// </summary>
-    static BC21ADLib.Del ll;
-    static BC21ADLib.Del lm;
+    static BC21ADLib.Del initClosedAdFrontDel;
+    static BC21ADLib.Del closedAdFrontDel;
 
     // Use this for initialization
     void Start()
@@ -45,12 +45,12 @@ public class BC21ADLibSample : MonoBehaviour
             // The banner below still shows when flag is true even if this check fails.
             if (BecomeAdPlugin.Instance.isInitSuccess)
             {
-                if (ll == null)
+                if (initClosedAdFrontDel == null)
                 {
-                    ll = new BC21ADLib.Del(ClosedAdFrontDel);
+                    initClosedAdFrontDel = new BC21ADLib.Del(ClosedAdFrontDel);
                 }
 
-                BC21ADLib.ReqADFront(ll, true);
+                BC21ADLib.ReqADFront(initClosedAdFrontDel, true);
                 BC21ADLib.ReqADIcon(true);
             }
 
@@ -94,11 +94,11 @@ public class BC21ADLibSample : MonoBehaviour
 
     public void Front()
     {
-        if (lm == null)
+        if (closedAdFrontDel == null)
         {
-            lm = new BC21ADLib.Del(ClosedAdFrontDel);
+            closedAdFrontDel = new BC21ADLib.Del(ClosedAdFrontDel);
         }
-        BC21ADLib.ReqADFront(lm, true);
+        BC21ADLib.ReqADFront(closedAdFrontDel, true);
     }
 
     public void Mid()

@@ -27,10 +27,10 @@ public class CameraShake : MonoBehaviour
 
     IEnumerator CameraShakeProcess(float shakeTime, float shakeSense)
     {
-        float deltaTime = 0f;
-        while (deltaTime < shakeTime)
+        float elapsed = 0f;
+        while (elapsed < shakeTime)
         {
-            deltaTime += Time.deltaTime;
+            elapsed += Time.deltaTime;
 
             Vector3 pos = Vector3.zero;
             pos.x = Random.Range(-shakeSense, shakeSense);

@@ -17,7 +17,7 @@ public class ResetToBeginningComponent : MonoBehaviour
 		/// </summary>
 		void OnEnable ()
 		{
-				Prisalin.TweenResetStart (gameObject);
+				Util.TweenResetStart (gameObject);
 		}
 }
 

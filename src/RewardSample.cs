@@ -8,7 +8,7 @@ public class RewardSample : MonoBehaviour
     private void OnEnable()
     {
         CouponManager.Instance.OnReward += getReward;
-        CouponManager.Instance.OnFailed += Onfailed;
+        CouponManager.Instance.OnFailed += OnFailed;
     }
     private void OnDisable()
     {
@@ -16,7 +16,7 @@ public class RewardSample : MonoBehaviour
         {
             CouponManager.Instance.OnReward -= getReward;
 
-            CouponManager.Instance.OnFailed -= Onfailed;
+            CouponManager.Instance.OnFailed -= OnFailed;
         }
     }
     /// <summary>
@@ -75,7 +75,7 @@ public class RewardSample : MonoBehaviour
                 break;
         }
     }
-    private void Onfailed(string code, string des)
+    private void OnFailed(string code, string des)
     {
         string failedMsg = string.Format("{0}\n({1})", des, code);
         Debug.Log(failedMsg);

@@ -91,7 +91,7 @@ public class TimeEventRewardSample : MonoBehaviour
     /// <summary>
     /// 타임 이벤트가 실패했을 때 : 실패시 아무일도 일어나지 않으므로 빠져나가세요.
     /// </summary>
-    private void Onfailed()
+    private void OnFailed()
     {
 
         string errorMsg = "TimeEvent error.";

@@ -33,7 +33,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 	/// replays the button (lastGUIName) so the post goes out after sign-in.
 	/// </summary>
 	void TwitterTextSend(string text) {
-		if(IsTwitterAuntifivated) {
+		if(IsTwitterAuthenticated) {
 			AndroidTwitterManager.Instance.Post(text);
 		}
 		else {

@@ -28,7 +28,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 	public static bool isSendingFB = false;
 	public string lastGUIName;
 	
-	static bool IsTwitterAuntifivated = false;
+	static bool IsTwitterAuthenticated = false;
 	public bool connectingCoupon = false;
 
 
@@ -91,8 +91,8 @@ public partial class UIManager : UIManagerBase<UIManager>
 			// Product ids are indexed by the number after "IAB" in the button name, so
 			// "IAB0".."IAB2" map to the three gold packs; any other suffix is out of range for
 			// this array.
-			string[] m_productIds = { "beauty_gold_2200", "beauty_gold_5500", "beauty_gold_11000" };
-			BecomeInappManager.Instance.InappPurchase( m_productIds[gui.name.StringRemoveStartToInt("IAB")].ToString());
+			string[] productIds = { "beauty_gold_2200", "beauty_gold_5500", "beauty_gold_11000" };
+			BecomeInappManager.Instance.InappPurchase( productIds[gui.name.StringRemoveStartToInt("IAB")].ToString());
 		}
 
 		else if (gui.name == "free0") {
@@ -153,7 +153,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 	void OnTwitterAuth(TWResult res) {
 		Debug.Log("OnTwitterAuth : " + res.IsSucceeded);
 		if(res.IsSucceeded) {
-			IsTwitterAuntifivated = true;
+			IsTwitterAuthenticated = true;
 			// Replays the button that triggered login by building a throwaway object with the
 			// stored name, so the post goes out once auth succeeds.
 			this.OnClick(new GameObject(lastGUIName));
@@ -254,7 +254,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		else { LoadLevel(Scene.logo, true); }
 	}
 
-    static BC21ADLib.Del ajn;
+    static BC21ADLib.Del closedAdFrontDel;
     public static void InitAdMainScene()
     {
         Debug.Log("광고 ########## : " + PelraRaPlugin.Instance.isInitSuccess);
@@ -262,11 +262,11 @@ public partial class UIManager : UIManagerBase<UIManager>
 	   {
 				// The delegate is created once and kept in a static field so repeated intro loads
 				// reuse it.
-				if (ajn == null) 
+				if (closedAdFrontDel == null) 
 					   {
-						ajn = new BC21ADLib.Del (ClosedAdFrontDel);
+						closedAdFrontDel = new BC21ADLib.Del (ClosedAdFrontDel);
 						}
-						BC21ADLib.ReqADFront (ajn, true);
+						BC21ADLib.ReqADFront (closedAdFrontDel, true);
 						BC21ADLib.ReqADIcon (true);
 		}
     }
@@ -330,8 +330,8 @@ public partial class UIManager : UIManagerBase<UIManager>
 		AndroidJavaClass classUri = new AndroidJavaClass ("android.net.Uri");//URI 클래스를 찾아 핸드폰 유저라는 껍데기를 씌운다.
 		// The media scanner is pointed at this path so the gallery lists the new file without a
 		// reboot.
-		AndroidJavaObject objIntent2 = new AndroidJavaObject ("java.io.File", "/storage/emulated/0/DCIM/Camera/"+fileName);//저장한 파일위치와 파일이름을 지정한다.
-		AndroidJavaObject objIntent = new AndroidJavaObject ("android.content.Intent", "android.intent.action.MEDIA_SCANNER_SCAN_FILE", classUri.CallStatic<AndroidJavaObject> ("fromFile", objIntent2));//접근할 파일을 지정한다.
+		AndroidJavaObject objFile = new AndroidJavaObject ("java.io.File", "/storage/emulated/0/DCIM/Camera/"+fileName);//저장한 파일위치와 파일이름을 지정한다.
+		AndroidJavaObject objIntent = new AndroidJavaObject ("android.content.Intent", "android.intent.action.MEDIA_SCANNER_SCAN_FILE", classUri.CallStatic<AndroidJavaObject> ("fromFile", objFile));//접근할 파일을 지정한다.
 		objActivity.Call ("sendBroadcast", objIntent);//안드로이드 미디어에 알린다.
 		print("/storage/emulated/0/DCIM/Camera/"+fileName);
 

@@ -296,23 +296,23 @@ public class UI_Char : MonoBehaviour {
         DateTime time = DateTime.Now.AddSeconds(walkingTime);
         while (DateTime.Now < time) {
             body[1].transform.localRotation = new Quaternion(0f, 180f, 0f, 0f);
-            FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
+            FenbeNia.Util.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
             yield return new WaitForSeconds(stepTime / 2f);
 
             body[1].transform.localRotation = Quaternion.identity;
-            FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
+            FenbeNia.Util.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
             yield return new WaitForSeconds(stepTime / 2f);
         }
     }
 
     IEnumerator AutoMove() {
         body[1].transform.localRotation = new Quaternion(0f, 180f, 0f, 0f);
-        FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
+        FenbeNia.Util.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
         _AutoMove(ref autoMoveDirX, ref autoMoveDirY);
         yield return new WaitForSeconds(idleTime);
 
         body[1].transform.localRotation = Quaternion.identity;
-        FenbeNia.Prisalin.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
+        FenbeNia.Util.TweenResetStart(body_after[1].gameObject, false, idleTime / 2f);
         _AutoMove(ref autoMoveDirX, ref autoMoveDirY);
         yield return new WaitForSeconds(idleTime);
     }
@@ -334,7 +334,7 @@ public class UI_Char : MonoBehaviour {
         // The assignments inside the constructor only change the local copies; the step is one
         // speed unit per axis, so each half-cycle moves diagonally by 10 in x and 10 in y.
         character.GetComponent<TweenPosition>().to = new Vector2(x = x + dirX * speed, y = y + dirY * speed);
-        FenbeNia.Prisalin.TweenResetStart(character);
+        FenbeNia.Util.TweenResetStart(character);
     }
 
 	IEnumerator Move() {
@@ -359,7 +359,7 @@ public class UI_Char : MonoBehaviour {
             // 0.3 / 2 = 0.15 s, so farther walks show more steps in the same time. A zero distance
             // divides by zero and gives an infinite period, so that walk shows no steps.
             StartCoroutine(Walking(walkingTime, walkingTime / (distance / 100f)));
-			FenbeNia.Prisalin.TweenResetStart(character, false, walkingTime);
+			FenbeNia.Util.TweenResetStart(character, false, walkingTime);
 			yield return new WaitForSeconds(walkingTime + 0.1f);
 
 			character.GetComponent<TweenPosition>().method = UITweener.Method.Linear;
@@ -372,8 +372,8 @@ public class UI_Char : MonoBehaviour {
             // The item idx doubles as the index into particleGetItem and as the Tab value, so the
             // two must stay in the same order.
             GameObject particle = UIManagerBase<UIManager>.AddChildParticle(gameObject, particleGetItem[go.GetComponent<UI_Item>().idx]);
-            Constants.Tab _curTab = ((Constants.Tab)go.GetComponent<UI_Item>().idx);
-            switch (_curTab) {
+            Constants.Tab itemTab = ((Constants.Tab)go.GetComponent<UI_Item>().idx);
+            switch (itemTab) {
                 case Constants.Tab.헤어:
                     particle.transform.localPosition = new Vector2(0f, 200f);
                     getItemHairAni.SetActive(true);
@@ -388,7 +388,7 @@ public class UI_Char : MonoBehaviour {
             }
             SetFaceGetItem(true);
 			yield return new WaitForSeconds(walkingTime + 0.2f);
-            switch (_curTab) {
+            switch (itemTab) {
                 case Constants.Tab.헤어:
                     getItemHairAni.SetActive(false);
                     break;
@@ -448,12 +448,12 @@ public class UI_Char : MonoBehaviour {
         }
 
         if (set) {
-            float a = 1.1f;
-            float b = -10f;
-            face[0].transform.parent.localScale = new Vector2(a, a);
-            face[1].transform.parent.localScale = new Vector2(a, a);
-            face[2].transform.parent.localScale = new Vector2(a, a);
-            face[2].transform.parent.localPosition = new Vector2(0f, b);
+            float scale = 1.1f;
+            float offsetY = -10f;
+            face[0].transform.parent.localScale = new Vector2(scale, scale);
+            face[1].transform.parent.localScale = new Vector2(scale, scale);
+            face[2].transform.parent.localScale = new Vector2(scale, scale);
+            face[2].transform.parent.localPosition = new Vector2(0f, offsetY);
         }
         else {
             face[0].transform.parent.localScale = Vector2.one;

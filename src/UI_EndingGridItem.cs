@@ -21,7 +21,7 @@ using UnityEngine;
             // The grid index comes from the instance name, so items must be named
             // "endingGridItem(Clone)" followed by their number, with endingData holding at least
             // that many entries.
-            int index = FenbeNia.Prisalin.StringRemoveStartToInt(name, "endingGridItem(Clone)");
+            int index = FenbeNia.Util.StringRemoveStartToInt(name, "endingGridItem(Clone)");
             if (PData.endingData[index] == null) {
                 goType[0].SetActive(true);
                 // Locked endings from index 24 onward show a text label and a different button

@@ -378,7 +378,7 @@ public class UI_Ingame : MonoBehaviour
 
     void Init()
     {
-        if (Prisalin.IsDebugBuild(true))
+        if (Util.IsDebugBuild(true))
         {
         }
     }
@@ -869,14 +869,14 @@ public class UI_Ingame : MonoBehaviour
         {
         case Panel.main:
         {
-            string[] curTabName = new string[]{
+            string[] tabNames = new string[]{
                 Localization.Get("text7"),
                 Localization.Get("text8"),
                 Localization.Get("text9"),
                 Localization.Get("text10"),
             };
             // Indexed by curTab, so curTab must stay within 0 to 3.
-            lblHUD[2].text = curTabName[curTab];
+            lblHUD[2].text = tabNames[curTab];
             goHUD[0].transform.parent.localPosition = new Vector2(35f, -35f);
             main_GoBtnBack.SetActive(true);
         }
@@ -1114,7 +1114,7 @@ public class UI_Ingame : MonoBehaviour
 
     public void ApplePu_Result ()
     {
-        Prisalin.AnimationReset(applePu_GoType[2]);
+        Util.AnimationReset(applePu_GoType[2]);
 
         applePu_GoInfo.SetActive(true);
 
@@ -1303,7 +1303,7 @@ public class UI_Ingame : MonoBehaviour
         {
             // Card buttons are named "card" + grid index, and that index selects the grid child to
             // highlight.
-            selCard = Prisalin.StringRemoveStartToInt(gui.name, "card");
+            selCard = Util.StringRemoveStartToInt(gui.name, "card");
 
             List<Transform> childList = cardPu_Grid.GetChildList();
             foreach (Transform child in childList)
@@ -1596,7 +1596,7 @@ public class UI_Ingame : MonoBehaviour
             dialog_LblName.text = string.Empty;
         }
         dialog_LblLine.text = line;
-        Prisalin.TweenResetStart(dialog_LblLine.gameObject);
+        Util.TweenResetStart(dialog_LblLine.gameObject);
 
         foreach (GameObject char_ in dialog_char)
         {
@@ -1949,7 +1949,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name.Contains("endingGridItem(Clone)"))
         {
-            ending_idx = Prisalin.StringRemoveStartToInt(gui.name, "endingGridItem(Clone)");
+            ending_idx = Util.StringRemoveStartToInt(gui.name, "endingGridItem(Clone)");
 
             // A null entry is a locked ending. From index 24 it cannot be bought. Below that,
             // buying needs at least three unlocked endings, except in debug builds.
@@ -1964,7 +1964,7 @@ public class UI_Ingame : MonoBehaviour
                     // 최소 3개 이상!
                     if (PData.endingData.Count(ed => ed != null) <= 2)
                     {
-                        if (Prisalin.IsDebugBuild(true) == false)
+                        if (Util.IsDebugBuild(true) == false)
                         {
                             UIFramework.Instance.OpenPopup(Localization.Get("text59"), UIFramework.ButtonType.one);
                             return;
@@ -2170,11 +2170,11 @@ public class UI_Ingame : MonoBehaviour
     {
         if (offset == -1)
         {
-            gallery_curIdx = Prisalin.GetCircularIdx(gallery_curIdx, true, PData.beautyLine - 1);
+            gallery_curIdx = Util.GetCircularIdx(gallery_curIdx, true, PData.beautyLine - 1);
         }
         else if (offset == 1)
         {
-            gallery_curIdx = Prisalin.GetCircularIdx(gallery_curIdx, false, PData.beautyLine - 1) ;
+            gallery_curIdx = Util.GetCircularIdx(gallery_curIdx, false, PData.beautyLine - 1) ;
         }
 
         // Shown 1-based.
@@ -2589,7 +2589,7 @@ public class UI_Ingame : MonoBehaviour
             }
 
             // Tab 3 is locked below level 5.
-            if (Prisalin.StringRemoveStartToInt(gui.name, "tab") == 3 && PData.Lv < 5)
+            if (Util.StringRemoveStartToInt(gui.name, "tab") == 3 && PData.Lv < 5)
             {
                 gui.GetComponent<UIToggle>().enabled = false;
                 UIFramework.Instance.OpenPopup(Localization.Get("text60"), UIFramework.ButtonType.one);
@@ -2597,8 +2597,8 @@ public class UI_Ingame : MonoBehaviour
             }
 
             // Tab buttons are named "tab" + index.
-            curTab = Prisalin.StringRemoveStartToInt(gui.name, "tab");
-            Prisalin.SetPage(panelSpring, curTab);
+            curTab = Util.StringRemoveStartToInt(gui.name, "tab");
+            Util.SetPage(panelSpring, curTab);
             SetActiveCurTabItem();
             Main_UpdateInfo();
             UpdateHUD();
@@ -2780,10 +2780,10 @@ public class UI_Ingame : MonoBehaviour
             t.parent = parent.transform;
             // x ranges from -270 to 270 and y from -110 to 210. Range over ints excludes its upper
             // bound, so 211 stops at 210.
-            int sizeX = 270, sizeZ = 110;
+            int sizeX = 270, sizeY = 110;
             int posX = UnityEngine.Random.Range(-sizeX, sizeX + 1);
-            int posZ = UnityEngine.Random.Range(-sizeZ, sizeZ + 101);
-            t.localPosition = new Vector2(posX, posZ);
+            int posY = UnityEngine.Random.Range(-sizeY, sizeY + 101);
+            t.localPosition = new Vector2(posX, posY);
             t.localRotation = Quaternion.identity;
             t.localScale = Vector3.one;
             // Same layer as the parent, so the item renders and takes input like the rest of its
@@ -3030,7 +3030,7 @@ public class UI_Ingame : MonoBehaviour
         curTab = 3;
         main_tabBtnGrid.GetChild(3).GetComponent<UIToggle>().enabled = true;
         main_tabBtnGrid.GetChild(3).GetComponent<UIToggle>().Set(true);
-        Prisalin.SetPage(panelSpring, curTab);
+        Util.SetPage(panelSpring, curTab);
         Main_UpdateInfo();
         UpdateHUD();
         main_GoStop.SetActive(true);
@@ -3144,7 +3144,7 @@ public class UI_Ingame : MonoBehaviour
         }
 
         {
-            int roomCount = 0;
+            int cardCount = 0;
             // Only tabs with a chosen card get one, and room_GoCardParent must not be longer than
             // cardData.
             for (int i = 0; i < room_GoCardParent.Length; i++)
@@ -3153,12 +3153,12 @@ public class UI_Ingame : MonoBehaviour
                 {
                     GameObject go = NGUITools.AddChild(room_GoCardParent[i], room_GoCardPrefab);
                     go.GetComponent<UI_Card>().SetInfo(i, PData.cardData[i].idx);
-                    roomCount++;
+                    cardCount++;
                 }
             }
 
             // All three cards unlock the style-up button.
-            if (roomCount == 3)
+            if (cardCount == 3)
             {
                 room_GoBtn.SetActive(true);
                 main_GoFeverAni[0].SetActive(false);
@@ -3224,7 +3224,7 @@ public class UI_Ingame : MonoBehaviour
         // The cards go before the panel closes, as on every other way out of the room. LvUp runs
         // before the level-up popup reads the new level.
         Room_DestroyCards();
-        Prisalin.AnimationReset(room_GoGrid);
+        Util.AnimationReset(room_GoGrid);
         ClosePanel();
         PData.LvUp(false);
         InitPanel(Panel.lvupPu);
@@ -3349,9 +3349,9 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name.Contains("next"))
         {
-            int nextIdx = Prisalin.StringRemoveStartToInt(gui.name, "next");
+            int pageIdx = Util.StringRemoveStartToInt(gui.name, "next");
             // Buttons are named "next" + current page and move to the following page.
-            Prisalin.SetPage(tutorialPage_GoPanelSpring, nextIdx + 1);
+            Util.SetPage(tutorialPage_GoPanelSpring, pageIdx + 1);
         }
         else if (gui.name.Contains("someString"))
         {
@@ -3409,7 +3409,7 @@ public class UI_Ingame : MonoBehaviour
             // Names run from upgrade0 to upgrade4. 0 to 2 are item levels priced from itemTable; 3
             // is the regen level and 4 the apple level, both priced from column 1 of their tables.
             // All read the next level's row, and UpgradePu_UpdateInfo disables the button at max.
-            int idx = Prisalin.StringRemoveStartToInt(gui.name, "upgrade");
+            int idx = Util.StringRemoveStartToInt(gui.name, "upgrade");
 
             switch (idx)
             {

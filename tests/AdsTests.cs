@@ -21,7 +21,7 @@ public class AdsTests : GameTest
 	public AdsTests()
 	{
 		// Kept across tests (a real restart starts a new process): reset what these tests rely on.
-		typeof(UIManager).GetField("IsTwitterAuntifivated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(UIManager).GetField("IsTwitterAuthenticated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PelraRaPlugin.IsAdFree = false;
 		BecomeInappManager.PurchaseRequests.Clear();
 		Adbrix.Events.Clear();

@@ -43,19 +43,19 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void PrisalinParsesButtonNamesWrapsIndicesAndMovesPanels()
+	public void UtilParsesButtonNamesWrapsIndicesAndMovesPanels()
 	{
 		Assert.Equal(12, "btn_num_012".StringRemoveStartToInt("btn_num_"));
 		Assert.Equal(2, "IAB2".StringRemoveStartToInt("IAB"));
 		Assert.Throws<FormatException>(() => "evtX".StringRemoveStartToInt("evt"));
 
-		Assert.Equal(4, Prisalin.GetCircularIdx(0, true, 4));
-		Assert.Equal(2, Prisalin.GetCircularIdx(3, true, 4));
-		Assert.Equal(0, Prisalin.GetCircularIdx(4, false, 4));
-		Assert.Equal(2, Prisalin.GetCircularIdx(1, false, 4));
+		Assert.Equal(4, Util.GetCircularIdx(0, true, 4));
+		Assert.Equal(2, Util.GetCircularIdx(3, true, 4));
+		Assert.Equal(0, Util.GetCircularIdx(4, false, 4));
+		Assert.Equal(2, Util.GetCircularIdx(1, false, 4));
 
 		GameObject panel = new GameObject("panel");
-		Prisalin.SetPage(panel, 2);
+		Util.SetPage(panel, 2);
 		Host.Advance(3f);
 		Assert.Equal(-1440f, panel.transform.localPosition.x);
 
@@ -63,22 +63,22 @@ public class FrameworkTests : GameTest
 		TweenPosition tween = badge.AddComponent<TweenPosition>();
 		tween.to = new Vector3(100f, 0f);
 		badge.SetActive(false);
-		Prisalin.TweenResetStart(badge, false, 0.5f);
+		Util.TweenResetStart(badge, false, 0.5f);
 		Assert.True(badge.activeSelf);
 		Assert.Equal(0.5f, tween.duration);
 		Host.Advance(0.6f);
 		Assert.Equal(100f, badge.transform.localPosition.x);
 
 		Animation animation = badge.AddComponent<Animation>();
-		Prisalin.AnimationPlay(badge, "open", true);
+		Util.AnimationPlay(badge, "open", true);
 		Assert.True(animation.IsPlaying("open"));
 		Assert.Equal(-1f, animation["open"].speed);
 
-		Assert.False(Prisalin.IsDebugBuild(false));
+		Assert.False(Util.IsDebugBuild(false));
 		Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
 		try
 		{
-			Assert.True(Prisalin.IsDebugBuild(false));
+			Assert.True(Util.IsDebugBuild(false));
 			Assert.Contains(logs, line => line.StartsWith("Error: [ PrinoTo F/W Log ] Warning! development build"));
 		}
 		finally

@@ -53,7 +53,7 @@ public class ServerTests : GameTest
 		return server.Requests.Count(r => r.Contains("/" + endpoint + "?"));
 	}
 
-	// ---- Job 20: coupons ----
+	// ---- Coupons ----
 
 	[Fact]
 	public void ValidCouponIsCheckedUsedAndConfirmedAndItsGoldCredited()
@@ -101,7 +101,7 @@ public class ServerTests : GameTest
 		Assert.Equal(gold, PDataBase.asset[0].Value);
 	}
 
-	// ---- Job 21: time events ----
+	// ---- Time events ----
 
 	[Fact]
 	public void ActiveTimeEventIsHandedToListenersAndConfirmedOnce()
@@ -151,7 +151,7 @@ public class ServerTests : GameTest
 		Assert.Equal(1, failures);
 	}
 
-	// ---- Job 19: the Facebook like (evt5) ----
+	// ---- The Facebook like (evt5) ----
 
 	/// <summary>Opens the like page with the sample's button and returns the opened URL.</summary>
 	string OpenLikePage()

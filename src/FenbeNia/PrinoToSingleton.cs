@@ -36,7 +36,7 @@ namespace FenbeNia
     }
 
     /// <summary>
-    /// A Singleton Class for MonoBehavirour.
+    /// A Singleton Class for MonoBehaviour.
     /// <para><![CDATA[ public class foo : PrinoToSingletonGameObject<foo> { ... } ]]></para>
     /// </summary>
     /// <typeparam name="T">Class (inherit MonoBehaviour)</typeparam>
@@ -87,7 +87,7 @@ namespace FenbeNia
     }
 	
 	/// <summary>
-	/// A Singleton Class for MonoBehavirour.
+	/// A Singleton Class for MonoBehaviour.
 	/// <para><![CDATA[ public class foo : PrinoToSingletonNewGameObject<foo> { ... } ]]></para>
 	/// </summary>
 	/// <typeparam name="T">Class (inherit MonoBehaviour</typeparam>

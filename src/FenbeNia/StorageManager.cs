@@ -38,7 +38,7 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 
 	protected override void Awake()
 	{
-		if (Prisalin.IsDebugBuild(true)) {
+		if (Util.IsDebugBuild(true)) {
 
 			if (deleteFile)
 			{
@@ -66,7 +66,7 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 	#region Custom functions
 	public void Save(SaveData sd = SaveData.All, object graph = null)
 	{
-		if (Prisalin.IsDebugBuild(true) && saving == false) return;
+		if (Util.IsDebugBuild(true) && saving == false) return;
 		
 		if (savePlayerPrefs) {
 						
@@ -96,7 +96,7 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 
 	public bool Load(bool isSingleton = false)
 	{
-		if (Prisalin.IsDebugBuild(true) && saving == false ) return false;
+		if (Util.IsDebugBuild(true) && saving == false ) return false;
 
 		if (savePlayerPrefs) {
 
@@ -432,8 +432,8 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 	private static string GetString(string _key, byte[] _secret)
 	{
 		MD5 md5 = MD5.Create();
-		byte[] temp = md5.ComputeHash(Encoding.UTF8.GetBytes(_key));
-		string hashKey = System.Text.Encoding.UTF8.GetString(temp);
+		byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(_key));
+		string hashKey = System.Text.Encoding.UTF8.GetString(hash);
 		string data = PlayerPrefs.GetString(hashKey);
 		
 		byte[] encrypted = Convert.FromBase64String(data);
@@ -443,8 +443,8 @@ public class StorageManager : PrinoToSingletonGameObject<StorageManager>
 		des.Key = _secret;
 		des.Mode = CipherMode.ECB;
 		
-		ICryptoTransform desEncrypt = des.CreateDecryptor();
-		byte[] decrypted = desEncrypt.TransformFinalBlock (encrypted, 0, encrypted.Length);
+		ICryptoTransform desDecrypt = des.CreateDecryptor();
+		byte[] decrypted = desDecrypt.TransformFinalBlock (encrypted, 0, encrypted.Length);
 		
 		string result = System.Text.Encoding.UTF8.GetString(decrypted);
 			

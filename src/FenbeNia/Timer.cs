@@ -71,8 +71,8 @@ namespace FenbeNia
             get
             {
                 // Ticks below one second are cut off, so -0.5s reads as zero.
-                var runningTime = expirationDateTime - DateTime.Now;
-                return new TimeSpan(runningTime.Hours, runningTime.Minutes, runningTime.Seconds);
+                var remaining = expirationDateTime - DateTime.Now;
+                return new TimeSpan(remaining.Hours, remaining.Minutes, remaining.Seconds);
             }
         }
 
@@ -80,8 +80,8 @@ namespace FenbeNia
         {
             get
             {
-                var runningTime = expirationDateTime - DateTime.Now;
-                return new TimeSpan(runningTime.Days, runningTime.Hours, runningTime.Minutes, runningTime.Seconds);
+                var remaining = expirationDateTime - DateTime.Now;
+                return new TimeSpan(remaining.Days, remaining.Hours, remaining.Minutes, remaining.Seconds);
             }
         }
 

@@ -114,7 +114,7 @@ namespace FenbeNia
 		{
 			// The cheat buttons are drawn only in debug builds. They sit in a 200x100 block at the
 			// top-right corner.
-			if (Prisalin.IsDebugBuild(true))
+			if (Util.IsDebugBuild(true))
 			{
 				// Gold
 				if (GUI.Button(new Rect(Screen.width-100, 0, 100, 50), "++Gold"))

@@ -76,13 +76,13 @@ namespace FenbeNia
                     print(gapTimeSpan.TotalSeconds);
                     // Elapsed seconds divided by the regen interval in seconds; e.g. 600 s elapsed
                     // with a 60000 ms interval gives 10 items.
-                    int gapInt = (int)(gapTimeSpan.TotalSeconds / (float.Parse(Constants.itemRegenTable[PData.ItemRegenLv][0]) / 1000f));
-                    print(gapInt);
+                    int regenCount = (int)(gapTimeSpan.TotalSeconds / (float.Parse(Constants.itemRegenTable[PData.ItemRegenLv][0]) / 1000f));
+                    print(regenCount);
 
                     for(int i = 0; i < PData.itemData.Length; i++) {
                         // Each item count grows by the regenerated amount but is capped at
                         // ItemMaxCnt.
-                        PData.itemData[i].Count = System.Math.Min(PData.itemData[i].Count + gapInt, Constants.ItemMaxCnt);
+                        PData.itemData[i].Count = System.Math.Min(PData.itemData[i].Count + regenCount, Constants.ItemMaxCnt);
                     }
                 }
             }
@@ -92,10 +92,10 @@ namespace FenbeNia
 			return assembly.GetTypes().Where(t => string.Equals(t.Namespace, nameSpace, System.StringComparison.Ordinal)).ToArray();
 		}
 
-		public static void Create<T>(string s = null) where T : new() {
+		public static void Create<T>(string fileName = null) where T : new() {
 			string path = "./Assets/Resources/localization/"+Localization.language+"/xml/";
 			// Strips "XMLTable." from the type name; a given name replaces it, as in Load.
-			string typeName = (s == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : s;
+			string typeName = (fileName == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : fileName;
 			System.Xml.Serialization.XmlSerializer serializer = null;  
             System.IO.FileStream fs = null;
 			
@@ -120,14 +120,14 @@ namespace FenbeNia
 			}
 		}
 
-		public static T[] Load<T>(string s = null) where T : new() {
+		public static T[] Load<T>(string fileName = null) where T : new() {
 			// A given name replaces the type name.
-			string typeName = (s == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : s;
+			string typeName = (fileName == null) ? typeof(T).ToString().Remove(0, tableNamespace.Length + 1) : fileName;
             XmlSerializer serializer = null;
             UnityEngine.TextAsset ta = UnityEngine.Resources.Load("localization/" + Localization.language + "/xml/" + typeName) as UnityEngine.TextAsset;
 
             if((object)ta == null) {
-                Create<T>(s);
+                Create<T>(fileName);
                 return null;
             }
 

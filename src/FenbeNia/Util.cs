@@ -10,7 +10,7 @@ using FenbeNia;
 
 namespace FenbeNia
 {
-    public static class Prisalin
+    public static class Util
     {
         static System.Random rnd = new System.Random();
 
@@ -20,19 +20,19 @@ namespace FenbeNia
         /// <summary>
         ///  배열길이 짥게!
         /// </summary>
-        public static int GetRndChcIdx(int[] rand, int maxValue)
+        public static int GetRndChcIdx(int[] weights, int maxValue)
         {
-            // luc falls in [0, maxValue). The result is the first index whose running weight total
-            // exceeds it. With weights {3,5,2} and maxValue 10, luc 0-2 gives 0, 3-7 gives 1 and
+            // lot falls in [0, maxValue). The result is the first index whose running weight total
+            // exceeds it. With weights {3,5,2} and maxValue 10, lot 0-2 gives 0, 3-7 gives 1 and
             // 8-9 gives 2.
-            int luc = rnd.Next(maxValue);
-            int val = rand[0];
-            for (int i = 0; i < rand.Length; )
+            int lot = rnd.Next(maxValue);
+            int val = weights[0];
+            for (int i = 0; i < weights.Length; )
             {//lot이 val보다 작으면 현재 값을 반환 내가 뽑은 값이 val보다 크면 총 val에 더해주기
-                if (luc < val) { 
+                if (lot < val) { 
                     return i; 
                 }
-                val += rand[++i];
+                val += weights[++i];
             }
             return -1;
         }
@@ -100,11 +100,11 @@ namespace FenbeNia
             // the return value.
             if (idx == 0) return (bitArray |= 1);
 
-            int setIdx = 2;
+            int bitMask = 2;
             for (int i = 1; i < idx; ++i) {
-                setIdx *= 2;
+                bitMask *= 2;
             }
-            return (bitArray |= setIdx);
+            return (bitArray |= bitMask);
         }
 
         /// <summary>
@@ -249,9 +249,9 @@ namespace FenbeNia
         /// </summary>
         public static void InitTableStringProperty<T>(T table)
         {
-            System.Reflection.PropertyInfo[] fi = typeof(T).GetProperties();
+            System.Reflection.PropertyInfo[] properties = typeof(T).GetProperties();
 
-            foreach (System.Reflection.PropertyInfo prop in fi)
+            foreach (System.Reflection.PropertyInfo prop in properties)
             {
                 if (prop.PropertyType == typeof(string))
                     prop.SetValue(table, "0", null);
