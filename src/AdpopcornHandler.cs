@@ -83,9 +83,8 @@ public class AdpopcornHandler : MonoBehaviour
 
     void mOnGetRewardInfo(string campaignkey, string campaignname, string quantity, string cv, string rewardkey)
     {
-        string priceString = quantity;
         // int.Parse throws on a non-numeric quantity before the duplicate check runs.
-        int point = int.Parse(priceString);
+        int point = int.Parse(quantity);
 
         if (rewardkey.Equals(oldRewardKey))
         {

@@ -7,11 +7,8 @@ public static class SystemTime
 		get
 		{
 			long ticks = System.DateTime.UtcNow.Ticks;
-			{
-				// Ticks are 100 ns units, so 10,000,000 ticks give 1.0 seconds.
-				double time = ticks * 1.0e-7d;
-				return time;
-			}
+			// Ticks are 100 ns units, so 10,000,000 ticks give 1.0 seconds.
+			return ticks * 1.0e-7d;
 		}
 	}
 

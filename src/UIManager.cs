@@ -92,7 +92,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 			// "IAB0".."IAB2" map to the three gold packs; any other suffix is out of range for
 			// this array.
 			string[] productIds = { "beauty_gold_2200", "beauty_gold_5500", "beauty_gold_11000" };
-			BecomeInappManager.Instance.InappPurchase( productIds[gui.name.StringRemoveStartToInt("IAB")].ToString());
+			BecomeInappManager.Instance.InappPurchase( productIds[gui.name.StringRemoveStartToInt("IAB")]);
 		}
 
 		else if (gui.name == "free0") {
@@ -285,7 +285,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		
 		// Recorded before the load so re-entrant calls during the load see the new scene.
 		loadingScene = scene;
-		base.LoadLevel(((Scene)scene).ToString(), add);
+		base.LoadLevel(scene.ToString(), add);
 		switch(scene) {
 		case Scene.main:
 			break;
@@ -311,7 +311,6 @@ public partial class UIManager : UIManagerBase<UIManager>
 		// Capturing must wait until the frame has finished rendering.
 		yield return new WaitForEndOfFrame();
 
-		System.DateTime dt = System.DateTime.Now;
 		// Example: 3 May 2024 at 14:05:09 gives "screenshot_20240503" plus the long time string
 		// with colons removed, then ".png"; the time part depends on the device locale format.
 		string fileName = "screenshot_"  
@@ -415,9 +414,8 @@ public partial class UIManager : UIManagerBase<UIManager>
 	private void GetCouponReward(CouponServerData.Reward _reward){
 		
 		
-		int _compIdx = _reward.compIdx;
 		int _compCnt = 0;
-		switch (_compIdx) {
+		switch (_reward.compIdx) {
 		case 0:
 
 			_compCnt = _reward.compCnt;

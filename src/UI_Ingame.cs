@@ -216,15 +216,12 @@ public class UI_Ingame : MonoBehaviour
         }
         set
         {
-            int val = this.upgradeCount;
-            val = value;
-
             // Saved before the switch, so the new count is on disk before any ad is requested.
-            PlayerPrefs.SetInt(upgradeCountKey, val);
+            PlayerPrefs.SetInt(upgradeCountKey, value);
             PlayerPrefs.Save();
             // Every third upgrade from the 6th to the 27th requests a mid ad. That is 6, 9, ...,
             // 27, eight requests in all; 3 and 30 request none.
-            switch (val)
+            switch (value)
             {
             case 6: case 9: case 12: case 15: case 18: case 21: case 24: case 27:
                 BC21ADLib.ReqADMid();
@@ -732,7 +729,7 @@ public class UI_Ingame : MonoBehaviour
 
         // The panel must still be active here. GameObject.Find does not return inactive objects,
         // and a null result throws.
-        GameObject.Find("Panel_" + curPanel).gameObject.SetActive(false);
+        GameObject.Find("Panel_" + curPanel).SetActive(false);
 
         switch (curPanel)
         {
@@ -1839,9 +1836,8 @@ public class UI_Ingame : MonoBehaviour
                 FenbeNia.UIManagerBase<UIManager>.CameraInput(true);
                 BC21ADLib.ReqADMid();
 
-                string key = midAdKey;
                 // Clears the mid-ad flags so the new game requests them again.
-                PlayerPrefs.DeleteKey(key);
+                PlayerPrefs.DeleteKey(midAdKey);
             }
             break;
         }
@@ -2772,7 +2768,7 @@ public class UI_Ingame : MonoBehaviour
 
     public static GameObject Main_AddChild (GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)Instantiate(prefab);
+        GameObject go = Instantiate(prefab);
 
         if (go != null && parent != null)
         {

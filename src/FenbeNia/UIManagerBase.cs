@@ -168,7 +168,7 @@ namespace FenbeNia
 		}
 
         public static GameObject AddChildParticle(GameObject parent, GameObject prefab) {
-            GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+            GameObject go = UnityEngine.Object.Instantiate(prefab);
 
             if(go != null && parent != null) 
 			{

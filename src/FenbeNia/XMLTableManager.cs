@@ -116,7 +116,7 @@ namespace FenbeNia
 			}
 			finally {
 				// Closes the stream even when serialization throws.
-				if((object)fs != null) fs.Close();
+				if(fs != null) fs.Close();
 			}
 		}
 
