@@ -145,14 +145,14 @@ public class Constants {
 	};
 
 	public static string[] GetLvTitleInfo () {
-		Debug.Log (PData.itemData [3].Exp);
+		Debug.Log (PData.itemData [(int)Tab.비책].Exp);
 
 		string[] titleInfo = lvTitleInfo [0];
 
 		// The higher threshold is tested first so 2000 or more selects the third title.
-		if (PData.itemData [3].Exp >= lvTitleExp [1]) {
+		if (PData.itemData [(int)Tab.비책].Exp >= lvTitleExp [1]) {
 			titleInfo = lvTitleInfo [2];
-		} else if (PData.itemData [3].Exp >= lvTitleExp [0]) {
+		} else if (PData.itemData [(int)Tab.비책].Exp >= lvTitleExp [0]) {
 			titleInfo = lvTitleInfo [1];
 		}
 
@@ -182,9 +182,6 @@ public class Constants {
 		prolog, mid, ending
 	}
 
-	/// <summary>
-	/// S_OK must stay first because callers test the result against 0.
-	/// </summary>
 	public enum ErrorCode {
 		S_OK, E_NoGold, E_NoCash
 	}

@@ -40,7 +40,7 @@ namespace GameData {
 		/// either), so it is never full. Levels past the table use its last row.
 		/// </summary>
 		public bool IsMaxExp () {
-			if (idx == 3) {
+			if (idx == (int)Constants.Tab.비책) {
 				return false;
 			}
 
@@ -54,7 +54,7 @@ namespace GameData {
 		/// the regen and apple levels. The caller has already checked the funds.
 		/// </summary>
 		public void Upgrade () {
-			AssetInfo ai = new AssetInfo (0, PrinoToSingletonGameObject<XMLTableManager>.Instance.itemTable [Lv + 1].Price);
+			AssetInfo ai = new AssetInfo (AssetInfo.Type.gold, PrinoToSingletonGameObject<XMLTableManager>.Instance.itemTable [Lv + 1].Price);
 
 			AssetInfo.CheckAsset (ai, true);
 			Lv++;

@@ -119,12 +119,12 @@ public partial class PData : PDataBase {
 	/// </summary>
 	public static void Upgrade (int type) {
 		if (type == 3) {
-			AssetInfo ai3 = new AssetInfo (0, int.Parse (Constants.itemRegenTable [ItemRegenLv + 1] [1]));
+			AssetInfo ai3 = new AssetInfo (AssetInfo.Type.gold, int.Parse (Constants.itemRegenTable [ItemRegenLv + 1] [1]));
 
 			AssetInfo.CheckAsset (ai3, true);
 			ItemRegenLv++;
 		} else if (type == 4) {
-			AssetInfo ai4 = new AssetInfo (0, int.Parse (Constants.appleTable [AppleLv + 1] [1]));
+			AssetInfo ai4 = new AssetInfo (AssetInfo.Type.gold, int.Parse (Constants.appleTable [AppleLv + 1] [1]));
 
 			AssetInfo.CheckAsset (ai4, true);
 			AppleLv++;
@@ -223,11 +223,11 @@ public partial class PData : PDataBase {
 		// 6단계는 Finaltype에 따라 변경됨.
 		} else if (Lv >= 6) {
 			// Never yields 3, so from here GetEndingIdx always takes the fixed 25 to 27 branch.
-			charSetData.finalType = 0;
-			if (Constants.lvTitleExp [1] <= itemData [3].Exp) {
-				charSetData.finalType = 2;
-			} else if (Constants.lvTitleExp [0] <= itemData [3].Exp) {
-				charSetData.finalType = 1;
+			charSetData.finalType = (int)Constants.FinalType.화떡녀;
+			if (Constants.lvTitleExp [1] <= itemData [(int)Constants.Tab.비책].Exp) {
+				charSetData.finalType = (int)Constants.FinalType.성괴녀;
+			} else if (Constants.lvTitleExp [0] <= itemData [(int)Constants.Tab.비책].Exp) {
+				charSetData.finalType = (int)Constants.FinalType.존예보스;
 			}
 		}
 
@@ -243,7 +243,7 @@ public partial class PData : PDataBase {
 	}
 
 	public static int GetEndingIdx () {
-		if (charSetData.finalType != 3) {
+		if (charSetData.finalType != (int)Constants.FinalType.none) {
 			return 25 + charSetData.finalType;
 		}
 		//만약 값을 하나도 충족하지 못하면 예외에 막혀서 튕길 것.

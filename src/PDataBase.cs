@@ -29,7 +29,7 @@ public class PDataBase
 		UnityEngine.Debug.LogWarning("[ PrinoTo F/W Log ] " + System.Reflection.MethodBase.GetCurrentMethod().Name + " " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 		// Two currencies start at zero: index 0 is the one the gold cheat and event rewards use,
 		// and index 1 is the one the cash cheat uses.
-		asset = new AssetInfo[] { new AssetInfo(0, 0), new AssetInfo(1, 0) };
+		asset = new AssetInfo[] { new AssetInfo(AssetInfo.Type.gold, 0), new AssetInfo(AssetInfo.Type.cash, 0) };
 		
 		isClearProlog = false;
 		// Ten slots each, so tutorial and event indices must be 0 to 9.
@@ -66,7 +66,7 @@ public class PDataBase
 		if (isClearAssetEvent[idx] == true)
 			return;
 		
-		asset[0].Value += Constants.EventReward[rewardIdx];
+		asset[(int)AssetInfo.Type.gold].Value += Constants.EventReward[rewardIdx];
 		isClearAssetEvent[idx] = true;
 		PrinoToSingletonGameObject<StorageManager>.Instance.Save(StorageManager.SaveData.PDataBase);
 	}

@@ -78,7 +78,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 			// The claim time is stored before saving so the daily popup is not offered again in
 			// the same period.
 			PData.dailyReward = System.DateTime.Now;
-			PDataBase.asset[0].Value += Constants.DailyReward;
+			PDataBase.asset[(int)AssetInfo.Type.gold].Value += Constants.DailyReward;
 			StorageManager.Instance.Save(StorageManager.SaveData.All);
 
 			if(FindObjectOfType<UI_Ingame>()) {
@@ -122,23 +122,23 @@ public partial class UIManager : UIManagerBase<UIManager>
 
 	void AssetChgEvent(int idx) {
 		switch(idx) {
-		case 3:
+		case (int)Constants.AssetEvent.rec_twitter:
 			print("rec twitter");
 			TwitterTextSend(Constants.kasMent[1]);
 			break;
-		case 4:
+		case (int)Constants.AssetEvent.sub_kkoStory:
 			print("subscribe kko story");
 			// Event 4 is cleared as soon as the link opens; there is no confirmation that the user
 			// subscribed.
-			if(!PDataBase.isClearAssetEvent[4]) {
+			if(!PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.sub_kkoStory]) {
 				Application.OpenURL("https://story.kakao.com/ch/sample_game/app");
-				PDataBase.ClearAssetEvent(4);
+				PDataBase.ClearAssetEvent((int)Constants.AssetEvent.sub_kkoStory);
 			}
 			break;
-		case 5:
+		case (int)Constants.AssetEvent.sub_facebook:
 			print("subscribe facebook");
 			// Event 5 is only cleared later by OnFacebookReward, not here.
-			if(!PDataBase.isClearAssetEvent[5]) {
+			if(!PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.sub_facebook]) {
 				Day7FacebookAPI.Instance.OpenDay7FacebookAPI();
 			}
 			break;
@@ -163,7 +163,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		Debug.Log("OnTwitterPost : " + res.IsSucceeded);
 		if(res.IsSucceeded) {
 			// Cleared only on a successful post, so a failed post leaves the reward claimable.
-			PDataBase.ClearAssetEvent(3);
+			PDataBase.ClearAssetEvent((int)Constants.AssetEvent.rec_twitter);
 			if(FindObjectOfType<UI_Ingame>()) {
 				FindObjectOfType<UI_Ingame>().UpdateHUD();
 				FindObjectOfType<UI_Ingame>().AssetChgPu_UpdateUI();
@@ -181,7 +181,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 	}
 
 	void OnFacebookReward() {
-		PDataBase.ClearAssetEvent(5);
+		PDataBase.ClearAssetEvent((int)Constants.AssetEvent.sub_facebook);
 		if(FindObjectOfType<UI_Ingame>()) {
 			FindObjectOfType<UI_Ingame>().UpdateHUD();
 			FindObjectOfType<UI_Ingame>().AssetChgPu_UpdateUI();
@@ -196,7 +196,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		Debug.Log("give point : " + point);
 		// Rewards from offerwall, purchase and coupon all go to asset 0 through Value4Save, while
 		// the daily reward uses Value.
-		PDataBase.asset[0].Value4Save += point;
+		PDataBase.asset[(int)AssetInfo.Type.gold].Value4Save += point;
 		if(FindObjectOfType<UI_Ingame>()) {
 			FindObjectOfType<UI_Ingame>().UpdateHUD();
 			FindObjectOfType<UI_Ingame>().AssetChgPu_UpdateUI();
@@ -226,7 +226,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		// Any successful purchase also turns off ads, not just the gold grant.
 		SA.Common.Pattern.Singleton<PelraRaPlugin>.Instance.setAdFree();
 		PDataBase.isADFree = true;
-		PDataBase.asset[0].Value4Save += product.product_give_cash;
+		PDataBase.asset[(int)AssetInfo.Type.gold].Value4Save += product.product_give_cash;
 		UIFramework.Instance.OpenPopup(string.Format(Localization.Get("text63"), product.product_give_cash), UIFramework.ButtonType.one);
 		if(FindObjectOfType<UI_Ingame>()) {
 			FindObjectOfType<UI_Ingame>().UpdateHUD();
@@ -419,7 +419,7 @@ public partial class UIManager : UIManagerBase<UIManager>
 		case 0:
 
 			_compCnt = _reward.compCnt;
-			PDataBase.asset [0].Value4Save += _compCnt;
+			PDataBase.asset [(int)AssetInfo.Type.gold].Value4Save += _compCnt;
 			if (FindObjectOfType<UI_Ingame> ()) {
 				FindObjectOfType<UI_Ingame> ().UpdateHUD ();
 				FindObjectOfType<UI_Ingame> ().AssetChgPu_UpdateUI ();

@@ -139,12 +139,12 @@ public class UI_Char : MonoBehaviour {
             case Constants.FinalType.화떡녀:
                 charType[0].SetActive(false);
                 charType[1].SetActive(true);
-                charType[1].GetComponent<UITexture>().mainTexture = FindObjectOfType<UI_Ingame>().finalCharTxSource[0];
+                charType[1].GetComponent<UITexture>().mainTexture = FindObjectOfType<UI_Ingame>().finalCharTxSource[(int)Constants.FinalType.화떡녀];
                 break;
             case Constants.FinalType.존예보스:
                 charType[0].SetActive(false);
                 charType[1].SetActive(true);
-                charType[1].GetComponent<UITexture>().mainTexture = FindObjectOfType<UI_Ingame>().finalCharTxSource[1];
+                charType[1].GetComponent<UITexture>().mainTexture = FindObjectOfType<UI_Ingame>().finalCharTxSource[(int)Constants.FinalType.존예보스];
                 break;
             case Constants.FinalType.성괴녀:
             case Constants.FinalType.none:

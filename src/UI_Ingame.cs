@@ -41,8 +41,7 @@ public class UI_Ingame : MonoBehaviour
     public Panel curPanel;
     int idx;
     /// <summary>
-    /// Compared as a raw int elsewhere: 1 in ClosePanel and History_UpdateUI, 2 in the ending
-    /// dialog code. Keep those values in step with Constants.StartType.
+    /// A Constants.StartType value, kept as an int.
     /// </summary>
     public static int startType;
     public static Constants.ShareFB shareFB;
@@ -395,7 +394,7 @@ public class UI_Ingame : MonoBehaviour
                 // Type 0 is the prolog. Its end coroutine checks the daily reward, and closing the
                 // dialog sets the music, so both happen here only when the prolog is already
                 // cleared.
-                InitPanel(Panel.dialog, 0);
+                InitPanel(Panel.dialog, (int)Constants.DialogType.prolog);
             }
             else
             {
@@ -751,8 +750,8 @@ public class UI_Ingame : MonoBehaviour
                 go.SetActive(true);
             }
 
-            // Raw value 1 marks a history opened from the gallery, so closing returns there.
-            if (startType == 1) // 갤러리에서 왔으면
+            // 미녀갤러리 marks a history opened from the gallery, so closing returns there.
+            if (startType == (int)Constants.StartType.미녀갤러리) // 갤러리에서 왔으면
             {
                 InitPanel(Panel.gallery);
             }
@@ -790,7 +789,7 @@ public class UI_Ingame : MonoBehaviour
             // Up to level 5, each level-up is followed by a mid dialog (type 1).
             if (PData.Lv <= 5)
             {
-                InitPanel(Panel.dialog, 1);
+                InitPanel(Panel.dialog, (int)Constants.DialogType.mid);
             }
 
             BC21ADLib.ReqADMid();
@@ -820,7 +819,7 @@ public class UI_Ingame : MonoBehaviour
         case Panel.tutorial:
         {
             // Closing tutorial 1 leads straight into the upgrade popup.
-            if (tutorial_tutorialIdx == 1)
+            if (tutorial_tutorialIdx == (int)Constants.Tutorial.upgrade)
             {
                 InitPanel(Panel.upgradePu);
             }
@@ -948,7 +947,7 @@ public class UI_Ingame : MonoBehaviour
 
         // "n0" groups thousands with no decimals; 1234567, for example, shows as 1,234,567 in an
         // English culture.
-        lblHUD[3].text = PDataBase.asset[0].Value.ToString("n0");
+        lblHUD[3].text = PDataBase.asset[(int)AssetInfo.Type.gold].Value.ToString("n0");
     }
 
     void OpenAssetChgPu(System.Object o)
@@ -1032,7 +1031,7 @@ public class UI_Ingame : MonoBehaviour
         }
         else if (gui.name == "buyApple")
         {
-            AssetInfo ai = new AssetInfo(0, Constants.ApplePrice);
+            AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, Constants.ApplePrice);
             // Checked with false first; the same price is passed with true only after Success.
             Constants.ErrorCode ec = AssetInfo.CheckAsset(ai, false, OpenAssetChgPu);
             if (ec == Constants.ErrorCode.S_OK)
@@ -1207,23 +1206,23 @@ public class UI_Ingame : MonoBehaviour
     {
         foreach (UILabel label in assetChgPu_LblPDAsset)
         {
-            label.text = PDataBase.asset[0].ValueToString;
+            label.text = PDataBase.asset[(int)AssetInfo.Type.gold].ValueToString;
         }
         // Asset events 2 to 5 map to clear marks 0 to 3. Marks are only switched on here, never
         // off.
-        if (PDataBase.isClearAssetEvent[2])
+        if (PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.rec_facebook])
         {
             assetChgPu_GoClear[0].SetActive(true);
         }
-        if (PDataBase.isClearAssetEvent[3])
+        if (PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.rec_twitter])
         {
             assetChgPu_GoClear[1].SetActive(true);
         }
-        if (PDataBase.isClearAssetEvent[4])
+        if (PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.sub_kkoStory])
         {
             assetChgPu_GoClear[2].SetActive(true);
         }
-        if (PDataBase.isClearAssetEvent[5])
+        if (PDataBase.isClearAssetEvent[(int)Constants.AssetEvent.sub_facebook])
         {
             assetChgPu_GoClear[3].SetActive(true);
         }
@@ -1409,7 +1408,7 @@ public class UI_Ingame : MonoBehaviour
 
         case Constants.DialogType.ending:
             // From the gallery, the chosen ending replays without touching progress.
-            if (startType == 2) // 갤러리에서 왔으면
+            if (startType == (int)Constants.StartType.엔딩도감) // 갤러리에서 왔으면
             {
                 dialog_EndingIdx = ending_idx;
             }
@@ -1524,7 +1523,7 @@ public class UI_Ingame : MonoBehaviour
 
         case Constants.DialogType.ending:
         {
-            if (startType == 2) // 갤러리에서 왔으면
+            if (startType == (int)Constants.StartType.엔딩도감) // 갤러리에서 왔으면
             {
                 goPanel.transform.Find("Panel_" + curPanel).gameObject.SetActive(true);
                 Dialog_SetHUD(true);
@@ -1621,11 +1620,11 @@ public class UI_Ingame : MonoBehaviour
         if (chars == "1")
         {
             dialog_char[0].SetActive(true);
-            if (dirs == 1)
+            if (dirs == (int)Constants.DialogDirType.left)
             {
                 dialog_char[0].transform.localPosition = new Vector2(-175f, 100f);
             }
-            else if (dirs == 2)
+            else if (dirs == (int)Constants.DialogDirType.right)
             {
                 dialog_char[0].transform.localPosition = new Vector2(175f, 100f);
             }
@@ -1652,7 +1651,7 @@ public class UI_Ingame : MonoBehaviour
     {
         // dirs 1 uses the left slot and anything else the right slot. Slots are reused across
         // lines, so both tweens are set every time.
-        if (dirs == 1)
+        if (dirs == (int)Constants.DialogDirType.left)
         {
             dialog_char[1].GetComponent<UITexture>().mainTexture = Resources.Load("dialogChar/" + chars) as Texture;
             dialog_char[1].SetActive(true);
@@ -1737,12 +1736,12 @@ public class UI_Ingame : MonoBehaviour
         case Constants.DialogAniType.bang:
         {
             // The left side wins when both sides are set.
-            if (dirs[0] == 1 || dirs[1] == 1)
+            if (dirs[0] == (int)Constants.DialogDirType.left || dirs[1] == (int)Constants.DialogDirType.left)
             {
                 dialog_bangAni[0].SetActive(false);
                 dialog_bangAni[0].SetActive(true);
             }
-            else if (dirs[0] == 2 || dirs[1] == 2)
+            else if (dirs[0] == (int)Constants.DialogDirType.right || dirs[1] == (int)Constants.DialogDirType.right)
             {
                 dialog_bangAni[1].SetActive(false);
                 dialog_bangAni[1].SetActive(true);
@@ -1752,11 +1751,11 @@ public class UI_Ingame : MonoBehaviour
 
         case Constants.DialogAniType.aura:
         {
-            if (dirs[0] == 1 || dirs[1] == 1)
+            if (dirs[0] == (int)Constants.DialogDirType.left || dirs[1] == (int)Constants.DialogDirType.left)
             {
                 dialog_auraAni[0].SetActive(true);
             }
-            else if (dirs[0] == 2 || dirs[1] == 2)
+            else if (dirs[0] == (int)Constants.DialogDirType.right || dirs[1] == (int)Constants.DialogDirType.right)
             {
                 dialog_auraAni[1].SetActive(true);
             }
@@ -1781,7 +1780,7 @@ public class UI_Ingame : MonoBehaviour
             dialog_GoHUD.SetActive(true);
             Main_CheckDailyReward();
 
-            if (!PDataBase.isClearTutorial[0])
+            if (!PDataBase.isClearTutorial[(int)Constants.Tutorial.main])
             {
                 InitPanel(Panel.tutorialPage);
             }
@@ -1820,7 +1819,7 @@ public class UI_Ingame : MonoBehaviour
         case Constants.DialogType.ending:
             // From the gallery, this returns to the ending list. Otherwise Dialog_LoadTable has
             // already reset the run, and the game goes to intro.
-            if (startType == 2) // 갤러리에서 왔으면
+            if (startType == (int)Constants.StartType.엔딩도감) // 갤러리에서 왔으면
             {
                 ClosePanel();
                 Dialog_SetHUD(false);
@@ -1919,7 +1918,7 @@ public class UI_Ingame : MonoBehaviour
         ClosePanel();
         // Type 2 with startType 2 replays ending_idx. Otherwise Dialog_LoadTable treats it as a
         // finished run and starts a new game.
-        InitPanel(Panel.dialog, 2);
+        InitPanel(Panel.dialog, (int)Constants.DialogType.ending);
 
         yield return new WaitForSeconds(dialog_GoFade[1].GetComponent<UITweener>().duration);
     }
@@ -1969,7 +1968,7 @@ public class UI_Ingame : MonoBehaviour
 
                     print(PData.endingData.Count(ed => ed != null));
 
-                    AssetInfo ai = new AssetInfo(0, Constants.EndingPrice);
+                    AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, Constants.EndingPrice);
                     // The ending index travels to Ending_Buy as the popup argument.
                     AssetInfo.CheckAssetPu(ai, Localization.Get("text66"), Ending_Buy, OpenAssetChgPu, ending_idx);
                 }
@@ -1985,7 +1984,7 @@ public class UI_Ingame : MonoBehaviour
 
     void Ending_Buy (System.Object o)
     {
-        var ai = new AssetInfo(0, Constants.EndingPrice);
+        var ai = new AssetInfo(AssetInfo.Type.gold, Constants.EndingPrice);
 
         AssetInfo.CheckAsset(ai, true);
         // o is the boxed ending index handed to CheckAssetPu.
@@ -2051,7 +2050,7 @@ public class UI_Ingame : MonoBehaviour
         if (gui.name == "endingDialog")
         {
             ClosePanel();
-            InitPanel(Panel.dialog, 2);
+            InitPanel(Panel.dialog, (int)Constants.DialogType.ending);
         }
         else if (gui.name == "openLv6")
         {
@@ -2061,7 +2060,7 @@ public class UI_Ingame : MonoBehaviour
             }
             else
             {
-                AssetInfo ai = new AssetInfo(0, Constants.OpenLv6Price);
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, Constants.OpenLv6Price);
                 AssetInfo.CheckAssetPu(ai, Localization.Get("text66"), Final_OpenLv6Del, OpenAssetChgPu, 0);
             }
         }
@@ -2078,7 +2077,7 @@ public class UI_Ingame : MonoBehaviour
 
     void Final_OpenLv6Del (object o)
     {
-        var ai = new AssetInfo(0, Constants.OpenLv6Price);
+        var ai = new AssetInfo(AssetInfo.Type.gold, Constants.OpenLv6Price);
 
         AssetInfo.CheckAsset(ai, true);
         PData.isOpenLv5 = true;
@@ -2302,7 +2301,7 @@ public class UI_Ingame : MonoBehaviour
         history_grid.GetChild(history_curIdx).GetComponent<UISprite>().spriteName = "slide_p10_2";
 
         // Entries below the player's level are unlocked; from the gallery, every entry is open.
-        if (history_curIdx < PData.Lv || startType == 1)
+        if (history_curIdx < PData.Lv || startType == (int)Constants.StartType.미녀갤러리)
         {
             // kkoShareSet is found by name, so it must be active in the scene.
             GameObject.Find("kkoShareSet").transform.GetChild(0).gameObject.SetActive(true);
@@ -2440,10 +2439,10 @@ public class UI_Ingame : MonoBehaviour
         {
             lvupPu_GoTypeLv6[0].SetActive(false);
             lvupPu_GoTypeLv6[1].SetActive(true);
-            lvupPu_TxLv6.mainTexture = finalCharTxSource[0];
+            lvupPu_TxLv6.mainTexture = finalCharTxSource[(int)Constants.FinalType.화떡녀];
             string titleName = Constants.lvTitleInfo[0][0];
             string titleDesc = Constants.lvTitleInfo[0][1];
-            if (PData.itemData[3].Exp >= Constants.lvTitleExp[1])
+            if (PData.itemData[(int)Constants.Tab.비책].Exp >= Constants.lvTitleExp[1])
             {
                 lvupPu_GoTypeLv6[0].SetActive(false);
                 lvupPu_GoTypeLv6[1].SetActive(false);
@@ -2451,11 +2450,11 @@ public class UI_Ingame : MonoBehaviour
                 titleName = Constants.lvTitleInfo[2][0];
                 titleDesc = Constants.lvTitleInfo[2][1];
             }
-            else if (PData.itemData[3].Exp >= Constants.lvTitleExp[0])
+            else if (PData.itemData[(int)Constants.Tab.비책].Exp >= Constants.lvTitleExp[0])
             {
                 lvupPu_GoTypeLv6[0].SetActive(false);
                 lvupPu_GoTypeLv6[1].SetActive(true);
-                lvupPu_TxLv6.mainTexture = finalCharTxSource[1];
+                lvupPu_TxLv6.mainTexture = finalCharTxSource[(int)Constants.FinalType.존예보스];
                 titleName = Constants.lvTitleInfo[1][0];
                 titleDesc = Constants.lvTitleInfo[1][1];
             }
@@ -2492,7 +2491,7 @@ public class UI_Ingame : MonoBehaviour
         else if (gui.name == "endingDialog")
         {
             ClosePanel();
-            InitPanel(Panel.dialog, 2);
+            InitPanel(Panel.dialog, (int)Constants.DialogType.ending);
         }
         else if (gui.name == string.Empty)
         {
@@ -2528,9 +2527,9 @@ public class UI_Ingame : MonoBehaviour
 
         // One regen coroutine per tab 0 to 2, plus the apple timer. They loop until this object is
         // disabled or destroyed.
-        StartCoroutine(Main_AddItem(0));
-        StartCoroutine(Main_AddItem(1));
-        StartCoroutine(Main_AddItem(2));
+        StartCoroutine(Main_AddItem((int)Constants.Tab.헤어));
+        StartCoroutine(Main_AddItem((int)Constants.Tab.얼굴));
+        StartCoroutine(Main_AddItem((int)Constants.Tab.패션));
         StartCoroutine(Main_AppleTimer());
         Main_SetActiveApple();
         SetActiveCurTabItem();
@@ -2585,7 +2584,7 @@ public class UI_Ingame : MonoBehaviour
             }
 
             // Tab 3 is locked below level 5.
-            if (Util.StringRemoveStartToInt(gui.name, "tab") == 3 && PData.Lv < 5)
+            if (Util.StringRemoveStartToInt(gui.name, "tab") == (int)Constants.Tab.비책 && PData.Lv < 5)
             {
                 gui.GetComponent<UIToggle>().enabled = false;
                 UIFramework.Instance.OpenPopup(Localization.Get("text60"), UIFramework.ButtonType.one);
@@ -2749,7 +2748,7 @@ public class UI_Ingame : MonoBehaviour
             
             // Each regen tick adds one item on the reward tab or a tab without a card, and stores
             // the time of the last item.
-            if (tab == 3 || PData.cardData[tab].idx == -1)
+            if (tab == (int)Constants.Tab.비책 || PData.cardData[tab].idx == -1)
             {
                 if (PData.itemData[tab].Create())
                 {
@@ -2793,7 +2792,7 @@ public class UI_Ingame : MonoBehaviour
     {
         // The reward tab has no target. Its exp shows with "/?" and an empty bar, which also keeps
         // the card popup from opening there.
-        if (curTab == 3)
+        if (curTab == (int)Constants.Tab.비책)
         {
             main_LblItemExp.text = "BP : " + PData.itemData[curTab].Exp + "/?";
             main_bar.value = 0f;
@@ -2889,7 +2888,7 @@ public class UI_Ingame : MonoBehaviour
 
     void Main_CheckReady ()
     {
-        if (curTab == 3)
+        if (curTab == (int)Constants.Tab.비책)
         {// 보상 탭
             // The reward tab never shows the ready button.
             main_GoReady.SetActive(false);
@@ -3023,15 +3022,15 @@ public class UI_Ingame : MonoBehaviour
     {
         // Forces the reward tab and starts its regen coroutine. From level 6, the level-up popup
         // opens at once.
-        curTab = 3;
-        main_tabBtnGrid.GetChild(3).GetComponent<UIToggle>().enabled = true;
-        main_tabBtnGrid.GetChild(3).GetComponent<UIToggle>().Set(true);
+        curTab = (int)Constants.Tab.비책;
+        main_tabBtnGrid.GetChild((int)Constants.Tab.비책).GetComponent<UIToggle>().enabled = true;
+        main_tabBtnGrid.GetChild((int)Constants.Tab.비책).GetComponent<UIToggle>().Set(true);
         Util.SetPage(panelSpring, curTab);
         Main_UpdateInfo();
         UpdateHUD();
         main_GoStop.SetActive(true);
         // The reward tab's coroutine is started once; a second call would rebuild its items again.
-        if (!main_isAddItemFinal) StartCoroutine(Main_AddItem(3));
+        if (!main_isAddItemFinal) StartCoroutine(Main_AddItem((int)Constants.Tab.비책));
         main_isAddItemFinal = true;
         SetActiveCurTabItem();
         if (PData.Lv >= 6)
@@ -3095,11 +3094,11 @@ public class UI_Ingame : MonoBehaviour
     {
         // Each guide shows when tab-3 exp lies in its 81-point window (600-680 or 1800-1880). A
         // single gain that jumps over a whole window skips that guide.
-        if (PData.itemData[3].Exp >= 600 && PData.itemData[3].Exp <= 680)
+        if (PData.itemData[(int)Constants.Tab.비책].Exp >= 600 && PData.itemData[(int)Constants.Tab.비책].Exp <= 680)
         {
             Main_OpenPuFinalGuide(0);
         }
-        else if (PData.itemData[3].Exp >= 1800 && PData.itemData[3].Exp <= 1880)
+        else if (PData.itemData[(int)Constants.Tab.비책].Exp >= 1800 && PData.itemData[(int)Constants.Tab.비책].Exp <= 1880)
         {
             Main_OpenPuFinalGuide(1);
         }
@@ -3339,7 +3338,7 @@ public class UI_Ingame : MonoBehaviour
 
         if (gui.name == "gameStart")
         {
-            PDataBase.ClearTutorial(0);
+            PDataBase.ClearTutorial((int)Constants.Tutorial.main);
             ClosePanel();
             Singleton<BecomeAdPlugin>.Instance.showBannerInGame(BC21ADLib.IsClosedADFront, BC21ADLib.IsActiveADMid);
         }
@@ -3411,35 +3410,35 @@ public class UI_Ingame : MonoBehaviour
             {
             case 0:
             {
-                AssetInfo ai = new AssetInfo(0, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
                 string str = Localization.Get("text68");
                 CheckAsset(idx, ai, str, UpgradePu_LvupPu);
             }
             break;
             case 1:
             {
-                AssetInfo ai = new AssetInfo(0, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
                 string str = Localization.Get("text68");
                 CheckAsset(idx, ai, str, UpgradePu_LvupPu);
             }
             break;
             case 2:
             {
-                AssetInfo ai = new AssetInfo(0, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, XMLTableManager.Instance.itemTable[PData.itemData[idx].Lv + 1].Price);
                 string str = Localization.Get("text68");
                 CheckAsset(idx, ai, str, UpgradePu_LvupPu);
             }
             break;
             case 3: // 보상
             {
-                AssetInfo ai = new AssetInfo(0, Int32.Parse(Constants.itemRegenTable[PData.ItemRegenLv + 1][1]));
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, Int32.Parse(Constants.itemRegenTable[PData.ItemRegenLv + 1][1]));
                 string str = Localization.Get("text69");
                 CheckAsset(idx, ai, str, UpgradePu_UpgradePuDel);
             }
             break;
             case 4: // 사과
             {
-                AssetInfo ai = new AssetInfo(0, Int32.Parse(Constants.appleTable[PData.AppleLv + 1][1]));
+                AssetInfo ai = new AssetInfo(AssetInfo.Type.gold, Int32.Parse(Constants.appleTable[PData.AppleLv + 1][1]));
                 string str = Localization.Get("text70");
                 CheckAsset(idx, ai, str, UpgradePu_UpgradePuDel);
             }
@@ -3526,7 +3525,7 @@ public class UI_Ingame : MonoBehaviour
 
     public void UpgradePu_UpdateInfo ()
     {
-        upgradePu_LblPdAsset.text = PDataBase.asset[0].ValueToString;
+        upgradePu_LblPdAsset.text = PDataBase.asset[(int)AssetInfo.Type.gold].ValueToString;
         for (int i = 0; i < upgradePu_SpItem.Length; i++)
         {
             upgradePu_LblLv[i].text = "LV." + (PData.itemData[i].Lv + 1);

@@ -42,7 +42,7 @@ public class UI_Intro : MonoBehaviour
     {
         foreach (UILabel label in assetChgPu_LblPDAsset)
         {
-            label.text = PDataBase.asset[0].ValueToString;
+            label.text = PDataBase.asset[(int)FenbeNia.AssetInfo.Type.gold].ValueToString;
         }
         for (int i = 0; i < assetChgPu_GoClear.Length; i++)
         {

@@ -117,7 +117,7 @@ namespace FenbeNia {
 		public static void CheckAssetPu (AssetInfo ai, string popupText, Del successDel, Del failureDel, object successObj) {
 			Constants.ErrorCode ec = CheckAsset (ai, false, failureDel);
 
-			if (ec == 0) {
+			if (ec == Constants.ErrorCode.S_OK) {
 				PrinoToSingletonGameObject<UIFramework>.Instance.OpenPopup (popupText, UIFramework.ButtonType.two, successDel, successObj);
 			}
 		}

@@ -121,7 +121,7 @@ namespace FenbeNia
 				{
 					// Index 0 is the currency that event rewards also add to. The HUD is refreshed
 					// only when a UI_Ingame exists.
-					PDataBase.asset[0].Value += 10000;
+					PDataBase.asset[(int)AssetInfo.Type.gold].Value += 10000;
 					if (FindObjectOfType<UI_Ingame>())
 					{
 						FindObjectOfType<UI_Ingame>().UpdateHUD();
@@ -131,7 +131,7 @@ namespace FenbeNia
 				if (GUI.Button(new Rect(Screen.width-100, 50, 100, 50), "++Cash"))
 				{
 					// No HUD refresh happens here, so the new value shows after the next update.
-					PDataBase.asset[1].Value += 10000;
+					PDataBase.asset[(int)AssetInfo.Type.cash].Value += 10000;
 				}
 				// EXP
 				if (GUI.Button(new Rect(Screen.width-200, 0, 100, 50), "++EXP"))
